@@ -1,0 +1,7 @@
+public class AchievementObjectManager : GatedObjectManager
+{
+    protected override bool IsUnlocked()
+    {
+        return GlobalDataStore.ds.ascensionUpgrades.HasUpgrade(UpgradeKey.UnlockAchievements);
+    }
+}

@@ -1,0 +1,7 @@
+public class AscensionPlatformManager : GatedObjectManager
+{
+    protected override bool IsUnlocked()
+    {
+        return GlobalDataStore.ds.seenDialogs.Contains(CharacterDialogKey.FirstGoal);
+    }
+}

@@ -1,0 +1,7 @@
+public class BeatGameObjectManager : GatedObjectManager
+{
+    protected override bool IsUnlocked()
+    {
+        return GlobalDataStore.ds.seenDialogs.Contains(CharacterDialogKey.JesterGameOver);
+    }
+}

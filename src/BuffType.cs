@@ -1,0 +1,9 @@
+public enum BuffType
+{
+    ArcaneHex,
+    BallisticMark,
+    CrushingWound,
+    IncendiaryBurn,
+    FracturingGale,
+    CycloneEmpowerment
+}

@@ -1,0 +1,7 @@
+public enum BuyJokerResult
+{
+    Success,
+    FailHandsFull,
+    FailNotEnoughMoney,
+    FailInternal
+}

@@ -1,0 +1,7 @@
+public enum CardPowerType
+{
+    None,
+    Melee,
+    Ranged,
+    Magic
+}

@@ -1,0 +1,11 @@
+public enum CardRarity
+{
+    None,
+    Uncommon,
+    Rare,
+    Epic,
+    Legendary,
+    Mythic,
+    Relic,
+    Eternal
+}

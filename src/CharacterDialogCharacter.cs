@@ -1,0 +1,5 @@
+public enum CharacterDialogCharacter
+{
+    Jester,
+    Fairy,
+}

@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public enum CharacterDialogKey {
+    JokerIntro,
+    FirstGoal,
+    MaybeAscend,
+    CantAscend,
+    Phase3Start,
+    JesterGameOver,
+}

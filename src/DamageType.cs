@@ -1,0 +1,6 @@
+public enum DamageType
+{
+    Melee,
+    Ranged,
+    Magic,
+}

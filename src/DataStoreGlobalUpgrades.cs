@@ -1,0 +1,10 @@
+using MessagePack;
+
+[MessagePackObject]
+public class DataStoreGlobalUpgrades : BaseUpgradeContainer
+{
+    public override UpgradeType GetUpgradeType()
+    {
+        return UpgradeType.Global;
+    }
+}

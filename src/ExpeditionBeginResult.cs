@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+using Random = UnityEngine.Random;
+
+public enum ExpeditionBeginResult {
+    Success,
+    FailedTooFewCards,
+    FailedTooPoor
+}

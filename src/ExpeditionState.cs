@@ -1,0 +1,6 @@
+public enum ExpeditionState
+{
+    Ready,
+    OnExpedition,
+    CompletedAndAwaitingClaim
+}

@@ -1,0 +1,7 @@
+public enum ExpeditionType
+{
+    Explore,
+    Destroy,
+    Merge,
+    Upgrade
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface ISetting
+{
+    public ISetting Register();
+
+    public void Unregister();
+}

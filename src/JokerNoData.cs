@@ -1,0 +1,8 @@
+using MessagePack;
+using UnityEngine;
+
+[MessagePackObject]
+public class JokerNoData : IDataStoreJokerStoredData
+{
+
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MToggle : MonoBehaviour {
+    public Image toggleImage;
+    public Toggle toggle;
+    public Sprite onSprite;
+    public Sprite offSprite;
+    
+    private void Start() {
+        UpdateToggle(toggle.isOn);
+        toggle.onValueChanged.AddListener(this.UpdateToggle);
+    }
+
+    private void UpdateToggle(bool newVal) {
+        this.toggleImage.sprite = newVal ? this.onSprite : this.offSprite;
+        AudioManager.PlaySound(new AudioConfig() {
+            audioClip = AudioManager.instance.audioClips.clickSound,
+            twoD = true,
+        }, transform);
+    }
+}

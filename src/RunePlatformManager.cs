@@ -1,0 +1,7 @@
+public class RunePlatformManager : GatedObjectManager
+{
+    protected override bool IsUnlocked()
+    {
+        return GlobalDataStore.ds.seenDialogs.Contains(CharacterDialogKey.Phase3Start);
+    }
+}

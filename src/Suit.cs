@@ -1,0 +1,11 @@
+public enum Suit
+{
+    Club,
+    Heart,
+    Diamond,
+    Spade,
+    Baton,
+    Cup,
+    Coin,
+    Sword
+}

@@ -30,7 +30,7 @@ public class AscensionManager : MonoBehaviour
 
     public static async Awaitable StartAscension()
     {
-        await GlobalDataStore.Save(true);
+        GlobalDataStore.Save(true);
         var ds = GlobalDataStore.ds;
         ds.hands = new List<DataStoreHand>();
         ResetDS(ds);
@@ -39,7 +39,7 @@ public class AscensionManager : MonoBehaviour
         var ascensionValue = GetCurrentAscensionValue();
         CurrencyManager.Get().AddCurrency(ascensionValue);
         ds.chipsEarnedFromAscension += ascensionValue.value;
-        await GlobalDataStore.Save(false);
+        GlobalDataStore.Save(false);
     }
 
     private static void ResetDS(DataStore ds)
@@ -133,15 +133,15 @@ public class AscensionManager : MonoBehaviour
         return new CurrencyAndValue()
         {
             currencyType = CurrencyType.PokerChips,
-            value = totalChips.Floor()
+            value = BigDecimal.Floor(totalChips)
         };
     }
 
     public static BigDecimal GetAscensionValue(BigDecimal totalCoins)
     {
-        return ((BigDecimal) BASE_CHIPS_EARNED * BigDecimal.Pow(
+        return BigDecimal.Floor((BigDecimal) BASE_CHIPS_EARNED * BigDecimal.Pow(
             (double) (totalCoins / (BigDecimal) BASE_COINS_FOR_BASE_CHIPS),
-            COIN_POWER)).Floor();
+            COIN_POWER));
     }
 
     public static CurrencyAndValue GetRequiredMoneyForNumChips(BigDecimal numChips)

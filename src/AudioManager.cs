@@ -173,7 +173,7 @@ public class AudioManager : MonoBehaviour
         instance = this;
         // Get activates and Release deactivates. The pool keeps up to 10000 idle sources, starts
         // with capacity 10, and destroys releases beyond that.
-        audioPool = new ObjectPool<AudioSourceController>(() =>
+        audioPool = new UnityEngine.Pool.ObjectPool<AudioSourceController>(() =>
         {
             var go = Instantiate(instance.audioPrefab);
             return go;

@@ -142,7 +142,7 @@ public class CardPickerChestController : MonoBehaviour, IPointerClickHandler, IP
             {
                 card.isHidden = true;
                 var trailGo = Instantiate(upgradeCardTrailVfx, card.cardContainer.transform);
-                trailGo.AddLambda((() =>
+                RunLambdaOnUpdate.AddLambda(trailGo, (() =>
                 {
                     trailGo.transform.localPosition =  card.cardContainer.translatePivot.localPosition - Vector3.forward;
                 }));
@@ -156,7 +156,7 @@ public class CardPickerChestController : MonoBehaviour, IPointerClickHandler, IP
             vaseChargeVfx.Play();
             AudioManager.PlaySound(vaseCharge, transform);
             await GameTimeManager.Delay(0.8f);
-            await vaseAnimator.Bounce();
+            await vaseAnimator.Bounce(1.1f);
             
             vaseChargeVfx.Stop();
             upgradeVaseGlow.Play();

@@ -1,4 +1,3 @@
-using Logic.Economy;
 using TMPro;
 using UnityEngine;
 

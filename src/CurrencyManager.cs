@@ -1,4 +1,3 @@
-using BigDecimal;
 using UnityEngine;
 
 public class CurrencyManager
@@ -25,7 +24,7 @@ public class CurrencyManager
         return FormatCurrencyWithSprite(currencyAndValue.value, currencyAndValue.currencyType);
     }
 
-    public static string FormatCurrencyWithSprite(BigDecimal.BigDecimal amount, CurrencyType currencyType)
+    public static string FormatCurrencyWithSprite(BigDecimal amount, CurrencyType currencyType)
     {
         // A non-breaking space keeps the number and its currency icon on one line when text wraps.
         return NumberFormatter.FormatBigInteger(amount) + "\u00A0" +  GetSprite(currencyType);
@@ -54,7 +53,7 @@ public class CurrencyManager
         return HasGte(currencyAndValue.value, currencyAndValue.currencyType);
     }
 
-    public bool HasGte(BigDecimal.BigDecimal amount, CurrencyType currencyType)
+    public bool HasGte(BigDecimal amount, CurrencyType currencyType)
     {
         // A missing balance reads as zero, so zero or negative amounts always pass.
         return GetValue(currencyType).CompareTo(amount) >= 0;
@@ -68,7 +67,7 @@ public class CurrencyManager
         return HasTotalEarnedGte(currencyAndValue.value, currencyAndValue.currencyType);
     }
 
-    public bool HasTotalEarnedGte(BigDecimal.BigDecimal amount, CurrencyType currencyType)
+    public bool HasTotalEarnedGte(BigDecimal amount, CurrencyType currencyType)
     {
         return GetTotalEarnedValue(currencyType).CompareTo(amount) >= 0;
     }
@@ -78,7 +77,7 @@ public class CurrencyManager
         AddCurrency(currencyAndValue.value, currencyAndValue.currencyType);
     }
 
-    public void AddCurrency(BigDecimal.BigDecimal amount, CurrencyType currencyType)
+    public void AddCurrency(BigDecimal amount, CurrencyType currencyType)
     {
         // Missing keys start at zero in both maps so += has a value to add to.
         if (!GlobalDataStore.ds.currencies.ContainsKey(currencyType))
@@ -109,7 +108,7 @@ public class CurrencyManager
     /// Will subtract values from the GlobalDataStore only when the user has enough money.
     /// USE THIS WHENEVER MONEY BEING SUBTRACTED.
     /// </summary>
-    public bool MaybeSubtractCurrency(BigDecimal.BigDecimal amount, CurrencyType currencyType)
+    public bool MaybeSubtractCurrency(BigDecimal amount, CurrencyType currencyType)
     {
         // Checked first, so on a shortfall nothing changes and no event fires.
         if (!HasGte(amount, currencyType)) return false;
@@ -126,7 +125,7 @@ public class CurrencyManager
     /// <summary>
     /// Use this to get the amount of currency the user has.
     /// </summary>
-    public BigDecimal.BigDecimal GetValue(CurrencyType currencyType)
+    public BigDecimal GetValue(CurrencyType currencyType)
     {
         if (!GlobalDataStore.ds.currencies.ContainsKey(currencyType)) return 0;
         else
@@ -136,7 +135,7 @@ public class CurrencyManager
     /// <summary>
     /// Use this to get the amount of currency the user has ever gotten.
     /// </summary>
-    public BigDecimal.BigDecimal GetTotalEarnedValue(CurrencyType currencyType)
+    public BigDecimal GetTotalEarnedValue(CurrencyType currencyType)
     {
         if (!GlobalDataStore.ds.totalCurrencyEarnings.ContainsKey(currencyType)) return 0;
         else

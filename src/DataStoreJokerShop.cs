@@ -15,7 +15,7 @@ public class DataStoreJokerShop
     public int refreshCount = 0;
     
     [Key(3)]
-    public JokerShopStatus status = JokerShopStatus.JokerIntroducing;
+    public JokerShopStatus status = JokerShopStatus.Uninitialized;
     
     [Key(4)]
     public int numJokersBought = 0;

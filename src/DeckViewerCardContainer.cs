@@ -52,7 +52,7 @@ public class DeckViewerCardContainer : MonoBehaviour
         cardController.cardPowerText.sortingOrder = 1005;
 
         tooltipPieces.Clear();
-        if (card.Rarity > Rarity.Common)
+        if (card.Rarity > CardRarity.None)
         {
             tooltipPieces.Add(LocalizationHelper.GetLocalizedString("CARD_TOOLTIP_RARITY", new
             {

@@ -29,7 +29,7 @@ public static class ExpeditionManager {
 		expedition.expeditionStartGameTime = GlobalDataStore.ds.elapsedGameTime;
 		expedition.expeditionResults = new List<Card>();
 
-		if (expedition.type == ExpeditionType.Discover) {
+		if (expedition.type == ExpeditionType.Explore) {
 			var count = 2 + GlobalDataStore.ds.globalUpgrades.GetUpgradeLevel(UpgradeKey.DiscoverExpeditionExtraCards);
 			for (var i = 0; i < count; i++) {
 				expedition.expeditionResults.Add(RollCard());
@@ -53,7 +53,7 @@ public static class ExpeditionManager {
 			return MERGE_SELECTION;
 		}
 
-		if (type == ExpeditionType.Discover) {
+		if (type == ExpeditionType.Explore) {
 			return Mathf.Min(BASE_SELECTION + GlobalDataStore.ds.ascensionUpgrades.GetUpgradeLevel(UpgradeKey.ExploreExpeditionCardChoices), MAX_ASCENSION_SELECTION);
 		} else if (type == ExpeditionType.Destroy) {
 			return Mathf.Min(BASE_SELECTION + GlobalDataStore.ds.ascensionUpgrades.GetUpgradeLevel(UpgradeKey.DestroyExpeditionCardChoices), MAX_ASCENSION_SELECTION);
@@ -96,13 +96,13 @@ public static class ExpeditionManager {
 
 		var currencyType = CurrencyType.Coins;
 
-		if (expeditionType == ExpeditionType.Discover) {
+		if (expeditionType == ExpeditionType.Explore) {
 			numExpeditions = hand.numDiscoverExpeditions;
 			baseCost = 40000f * GetBaseCostMultiplier(GlobalDataStore.ds.ascensionUpgrades.GetUpgradeLevel(UpgradeKey.ExploreExpeditionCardChoices));
 			multiplier = 1.6f;
 		} else if (expeditionType == ExpeditionType.Destroy) {
 			numExpeditions = hand.numDestroyExpeditions;
-			baseCost = 500000f * GetBaseCostMultiplier(GlobalDataStore.ds.ascensionUpgrades.GetUpgradeLevel(UpgradeKey.ExploreExpeditionCardChoices));
+			baseCost = 500000f * GetBaseCostMultiplier(GlobalDataStore.ds.ascensionUpgrades.GetUpgradeLevel(UpgradeKey.DestroyExpeditionCardChoices));
 			multiplier = 2f;
 		} else if (expeditionType == ExpeditionType.Merge) {
 			numExpeditions = hand.numMergeExpeditions;
@@ -148,7 +148,7 @@ public static class ExpeditionManager {
 	public static IExpeditionResult ClaimExpeditionResult(DataStoreExpedition expedition, DataStoreHand hand, List<Card> selectedCards, Dictionary<Card, Card> upgrades) {
 		ExpeditionManager.AddQuestObjectivesForClaimedExpedition(expedition, selectedCards);
 
-		if (expedition.type == ExpeditionType.Discover) {
+		if (expedition.type == ExpeditionType.Explore) {
 			hand.deck.AddRange(selectedCards);
 			hand.numDiscoverExpeditions += selectedCards.Count > 0 ? 1 : 0;
 			expedition.expeditionResults.Clear();
@@ -348,7 +348,7 @@ public static class ExpeditionManager {
 	private static void AddQuestObjectivesForClaimedExpedition(DataStoreExpedition expedition, List<Card> selectedCards) {
 		QuestManager.AddObjectiveProgress(QuestObjectiveType.CompleteAnyExpedition, 1);
 
-		if (expedition.type == ExpeditionType.Discover) {
+		if (expedition.type == ExpeditionType.Explore) {
 			QuestManager.AddObjectiveProgress(QuestObjectiveType.AddCardToDeck, selectedCards.Count);
 			QuestManager.AddObjectiveProgress(QuestObjectiveType.CompleteExplorationExpedition, 1);
 			QuestManager.AddObjectiveProgress(QuestObjectiveType.DiscoverCard, expedition.expeditionResults.Count);

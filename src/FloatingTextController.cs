@@ -12,7 +12,7 @@ public class FloatingTextController : MonoBehaviour
     // Start is called once before the first execution of Update after the MonoBehaviour is created
     void Start()
     {
-          pool = new ObjectPool<FloatingText>(
+          pool = new UnityEngine.Pool.ObjectPool<FloatingText>(
               createFunc: () => Instantiate(instance.floatingTextPrefab, new Vector3(-99999, -99999, 0), Quaternion.identity, instance.transform),
               actionOnGet: (go) =>
               {

@@ -21,7 +21,7 @@ public class GameObjectPool : IObjectPool<GameObject>
 
     public GameObjectPool(GameObject prefab, Transform parent)
     {
-        pool = new ObjectPool<GameObject>(
+        pool = new UnityEngine.Pool.ObjectPool<GameObject>(
             createFunc: () => UnityEngine.Object.Instantiate(prefab, parent),
             actionOnGet: go => go.SetActive(true),
             actionOnRelease: go => go.SetActive(false),

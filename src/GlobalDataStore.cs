@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using MessagePack;
 using MessagePack.Resolvers;
-using MessagePack.Unity;
 
 public class GlobalDataStore
 {

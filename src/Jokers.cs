@@ -209,7 +209,7 @@ public class Jokers
             }
 
             hasCard = true;
-            if (card.Rarity != CardRarity.Common)
+            if (card.Rarity != CardRarity.None)
             {
                 return false;
             }
@@ -230,7 +230,7 @@ public class Jokers
             }
 
             hasCard = true;
-            if (card.Rarity <= CardRarity.Common)
+            if (card.Rarity <= CardRarity.None)
             {
                 return false;
             }

@@ -18,6 +18,12 @@ public class LocalizationHelper {
 		return localized.GetLocalizedString();
 	}
 
+	public static string GetLocalizedString(string localizationKey, params object[] args) {
+		var localized = new LocalizedString(TABLE_NAME, localizationKey);
+		localized.Arguments = args;
+		return localized.GetLocalizedString();
+	}
+
 	public static string Exclamationize(string str) {
 		return (LocalizationSettings.SelectedLocale.Identifier.Code == "es" ? "¡" : "") + str + GetExclamation();
 	}

@@ -1,5 +1,4 @@
 using System.Numerics;
-using ClientShared.Extensions;
 using System.Linq;
 using System.Collections.Generic;
 using System;

@@ -1,10 +1,5 @@
-using Logic.Economy;
 using MessagePack;
 using TMPro;
-using UI.WheelOfFortune;
-using UI.WheelOfFortune.Reels;
-using UI.WheelOfFortune.Reels.WildcardReel;
-using UI.WheelOfFortune.Reels.ZapperReel;
 using UnityEngine;
 using UnityEngine.UI;
 

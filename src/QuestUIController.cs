@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Logic.Economy;
 using UnityEngine;
 using UnityEngine.Localization.Settings;
 

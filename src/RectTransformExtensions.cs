@@ -1,6 +1,9 @@
 using System.Linq;
 using UnityEngine;
 public static class RectTransformExtensions {
+  public static T As<T>(this Transform transform) where T : Transform {
+    return (T)transform;
+  }
   public static Rect GetWorldRect(this RectTransform rectTransform) {
     var corners = new Vector3[4];
     rectTransform.GetWorldCorners(corners);

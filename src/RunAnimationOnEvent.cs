@@ -68,7 +68,7 @@ public abstract class RunAnimationOnEvent<T> : MonoBehaviour
     {
         if (spring == null) return;
         // Execute runs only on frames where Tick reports a change.
-        if (this.spring.Tick(this.timeMode == TimeMode.Scaled ? Time.deltaTime : Time.unscaledDeltaTime))
+        if (this.spring.Tick(this.timeMode == TimeMode.Delta ? Time.deltaTime : Time.unscaledDeltaTime))
         {
             this.Execute(this.spring.Get());
         }

@@ -27,14 +27,14 @@ public class RuneUIController : MonoBehaviour
         // Plays the notification effects while the value given to SetValue is positive and stops
         // them otherwise. Update feeds it the number of rune upgrades available.
         notificationHelper = new NotificationHelper<int>(
-            isValid: (val) => val > 0,
-            onValidate: (val) =>
+            shouldShow: (val) => val > 0,
+            onShow: (val) =>
             {
                 notifParticleSystem.Play();
                 AudioManager.PlaySound(notifAudioConfig, transform);
                 flashingObject.isFlashing = true;
             },
-            onInvalidate: (val) =>
+            onHide: (val) =>
             {
                 notifParticleSystem.Stop();
                 flashingObject.isFlashing = false;

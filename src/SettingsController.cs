@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CI.QuickSave;
-using MimicSpace;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Localization;

@@ -17,13 +17,13 @@ public class UpgradeContainerButton3D : MonoBehaviour
   void Start()
   {
     notificationHelper = new NotificationHelper<float>(
-      shouldNotify: val => val > 0,
-      onNotify: val =>
+      shouldShow: val => val > 0,
+      onShow: val =>
       {
         availableParticleSystem.Play();
         AudioManager.PlaySound(audioConfigOnUpgradeAvailable, transform);
       },
-      onDenotify: val =>
+      onHide: val =>
       {
         availableParticleSystem.Stop();
       }

@@ -32,22 +32,22 @@ public class VfxManager : MonoBehaviour
     {
       jokerCharacterManager.TakeDamage(value, DamageType.Melee);
       AudioManager.PlaySound(slashImpactAudio, jokerCharacterManager.transform);
-    }, allowReinvocation: false);
+    }, doBatchCallbacks: true);
     magicParticles.SetDeathEvent((BigDecimal value) =>
     {
       jokerCharacterManager.TakeDamage(value, DamageType.Magic);
       AudioManager.PlaySound(magicImpactAudio, jokerCharacterManager.transform);
-    }, allowReinvocation: false);
+    }, doBatchCallbacks: true);
     fireballParticles.SetDeathEvent((BigDecimal value) =>
     {
       jokerCharacterManager.TakeDamage(value, DamageType.Magic);
       AudioManager.PlaySound(fireballImpactAudio, jokerCharacterManager.transform);
-    }, allowReinvocation: false);
+    }, doBatchCallbacks: true);
     rangedParticles.SetDeathEvent((BigDecimal value) =>
     {
       jokerCharacterManager.TakeDamage(value, DamageType.Ranged);
       AudioManager.PlaySound(rangedImpactAudio, jokerCharacterManager.transform);
-    }, allowReinvocation: false);
+    }, doBatchCallbacks: true);
     coinParticles.SetDeathEvent(
       (BigDecimal value) =>
       {
@@ -58,7 +58,7 @@ public class VfxManager : MonoBehaviour
           volume = .1f,
         }, jar);
       },
-      allowReinvocation: true
+      doBatchCallbacks: false
     );
   }
 
@@ -115,7 +115,9 @@ public class VfxManager : MonoBehaviour
       FloatingTextController.Create(
         LocalizationHelper.Exclamationize("+" + CurrencyManager.FormatCurrencyWithSprite(amount, CurrencyType.Coins)),
         adjustedPos,
-        Color.white
+        Color.white,
+        42,
+        Vector2.zero
       );
     }
     AudioManager.PlaySound(new AudioConfig()

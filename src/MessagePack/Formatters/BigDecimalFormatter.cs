@@ -5,9 +5,9 @@ using System.Buffers;
 
 namespace MessagePack.Formatters
 {
-    public sealed class BigDecimalFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::BigDecimal>
+    public sealed class BigDecimalFormatter : global::MessagePack.Formatters.IMessagePackFormatter<BigDecimal>
     {
-        public void Serialize(ref MessagePackWriter writer, global::BigDecimal value, MessagePackSerializerOptions options)
+        public void Serialize(ref MessagePackWriter writer, BigDecimal value, MessagePackSerializerOptions options)
         {
             var formatterResolver = options.Resolver;
             writer.WriteArrayHeader(2);
@@ -15,7 +15,7 @@ namespace MessagePack.Formatters
             writer.Write(value.Exponent);
         }
 
-        public global::BigDecimal Deserialize(ref MessagePackReader reader, MessagePackSerializerOptions options)
+        public BigDecimal Deserialize(ref MessagePackReader reader, MessagePackSerializerOptions options)
         {
             if (reader.TryReadNil())
             {
@@ -43,7 +43,7 @@ namespace MessagePack.Formatters
                         break;
                 }
             }
-            var ____result = new global::BigDecimal(__Mantissa__, __Exponent__);
+            var ____result = new BigDecimal(__Mantissa__, __Exponent__);
             reader.Depth--;
             return ____result;
         }

@@ -20,7 +20,7 @@ namespace MessagePack.Formatters
             formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.List<global::Value>>().Serialize(ref writer, value.Value, options);
             formatterResolver.GetFormatterWithVerify<global::CardRarity>().Serialize(ref writer, value.Rarity, options);
             formatterResolver.GetFormatterWithVerify<global::CardPowerType>().Serialize(ref writer, value.CardPowerType, options);
-            formatterResolver.GetFormatterWithVerify<global::BigDecimal>().Serialize(ref writer, value.CardPower, options);
+            formatterResolver.GetFormatterWithVerify<BigDecimal>().Serialize(ref writer, value.CardPower, options);
         }
 
         public global::Card Deserialize(ref MessagePackReader reader, MessagePackSerializerOptions options)
@@ -52,7 +52,7 @@ namespace MessagePack.Formatters
                         ____result.CardPowerType = formatterResolver.GetFormatterWithVerify<global::CardPowerType>().Deserialize(ref reader, options);
                         break;
                     case 4:
-                        ____result.CardPower = formatterResolver.GetFormatterWithVerify<global::BigDecimal>().Deserialize(ref reader, options);
+                        ____result.CardPower = formatterResolver.GetFormatterWithVerify<BigDecimal>().Deserialize(ref reader, options);
                         break;
                     default:
                         reader.Skip();

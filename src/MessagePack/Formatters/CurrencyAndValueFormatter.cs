@@ -12,7 +12,7 @@ namespace MessagePack.Formatters
             var formatterResolver = options.Resolver;
             writer.WriteArrayHeader(2);
             formatterResolver.GetFormatterWithVerify<global::CurrencyType>().Serialize(ref writer, value.currencyType, options);
-            formatterResolver.GetFormatterWithVerify<global::BigDecimal>().Serialize(ref writer, value.value, options);
+            formatterResolver.GetFormatterWithVerify<BigDecimal>().Serialize(ref writer, value.value, options);
         }
 
         public global::CurrencyAndValue Deserialize(ref MessagePackReader reader, MessagePackSerializerOptions options)
@@ -35,7 +35,7 @@ namespace MessagePack.Formatters
                         ____result.currencyType = formatterResolver.GetFormatterWithVerify<global::CurrencyType>().Deserialize(ref reader, options);
                         break;
                     case 1:
-                        ____result.value = formatterResolver.GetFormatterWithVerify<global::BigDecimal>().Deserialize(ref reader, options);
+                        ____result.value = formatterResolver.GetFormatterWithVerify<BigDecimal>().Deserialize(ref reader, options);
                         break;
                     default:
                         reader.Skip();

@@ -16,26 +16,26 @@ namespace MessagePack.Formatters
 
             var formatterResolver = options.Resolver;
             writer.WriteArrayHeader(20);
-            formatterResolver.GetFormatterWithVerify<global::BigDecimal>().Serialize(ref writer, value.primaryCurrencyAmount, options);
+            formatterResolver.GetFormatterWithVerify<BigDecimal>().Serialize(ref writer, value.primaryCurrencyAmount, options);
             formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.List<global::DataStoreHand>>().Serialize(ref writer, value.hands, options);
             formatterResolver.GetFormatterWithVerify<global::DataStoreGlobalUpgrades>().Serialize(ref writer, value.globalUpgrades, options);
             writer.Write(value.elapsedGameTime);
             formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.HashSet<global::CharacterDialogKey>>().Serialize(ref writer, value.seenDialogs, options);
-            formatterResolver.GetFormatterWithVerify<global::BigDecimal>().Serialize(ref writer, value.totalEarnings, options);
+            formatterResolver.GetFormatterWithVerify<BigDecimal>().Serialize(ref writer, value.totalEarnings, options);
             formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.HashSet<global::EvaluationResult>>().Serialize(ref writer, value.bestHands, options);
             formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.List<global::DataStoreQuestSlot>>().Serialize(ref writer, value.quests, options);
-            formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.Dictionary<global::CurrencyType, global::BigDecimal>>().Serialize(ref writer, value.currencies, options);
-            formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.Dictionary<global::CurrencyType, global::BigDecimal>>().Serialize(ref writer, value.totalCurrencyEarnings, options);
+            formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.Dictionary<global::CurrencyType, BigDecimal>>().Serialize(ref writer, value.currencies, options);
+            formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.Dictionary<global::CurrencyType, BigDecimal>>().Serialize(ref writer, value.totalCurrencyEarnings, options);
             formatterResolver.GetFormatterWithVerify<global::DataStoreAscensionUpgrades>().Serialize(ref writer, value.ascensionUpgrades, options);
             writer.Write(value.totalElapsedGameTime);
             formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.Dictionary<global::QuestObjectiveType, global::DataStoreAchievementProgress>>().Serialize(ref writer, value.achievementsByObjective, options);
             formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.Dictionary<global::HandType, global::DataStoreHandTypeStats>>().Serialize(ref writer, value.handTypeStats, options);
             formatterResolver.GetFormatterWithVerify<global::DataStoreJokerShop>().Serialize(ref writer, value.jokerShop, options);
-            formatterResolver.GetFormatterWithVerify<global::BigDecimal>().Serialize(ref writer, value.jokerDamageTaken, options);
+            formatterResolver.GetFormatterWithVerify<BigDecimal>().Serialize(ref writer, value.jokerDamageTaken, options);
             formatterResolver.GetFormatterWithVerify<global::DataStoreRunes>().Serialize(ref writer, value.runes, options);
             formatterResolver.GetFormatterWithVerify<global::DataStoreRuneUpgrades>().Serialize(ref writer, value.runeUpgrades, options);
             writer.Write(value.isAscending);
-            formatterResolver.GetFormatterWithVerify<global::BigDecimal>().Serialize(ref writer, value.chipsEarnedFromAscension, options);
+            formatterResolver.GetFormatterWithVerify<BigDecimal>().Serialize(ref writer, value.chipsEarnedFromAscension, options);
         }
 
         public global::DataStore Deserialize(ref MessagePackReader reader, MessagePackSerializerOptions options)
@@ -55,7 +55,7 @@ namespace MessagePack.Formatters
                 switch (i)
                 {
                     case 0:
-                        ____result.primaryCurrencyAmount = formatterResolver.GetFormatterWithVerify<global::BigDecimal>().Deserialize(ref reader, options);
+                        ____result.primaryCurrencyAmount = formatterResolver.GetFormatterWithVerify<BigDecimal>().Deserialize(ref reader, options);
                         break;
                     case 1:
                         ____result.hands = formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.List<global::DataStoreHand>>().Deserialize(ref reader, options);
@@ -70,7 +70,7 @@ namespace MessagePack.Formatters
                         ____result.seenDialogs = formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.HashSet<global::CharacterDialogKey>>().Deserialize(ref reader, options);
                         break;
                     case 5:
-                        ____result.totalEarnings = formatterResolver.GetFormatterWithVerify<global::BigDecimal>().Deserialize(ref reader, options);
+                        ____result.totalEarnings = formatterResolver.GetFormatterWithVerify<BigDecimal>().Deserialize(ref reader, options);
                         break;
                     case 6:
                         ____result.bestHands = formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.HashSet<global::EvaluationResult>>().Deserialize(ref reader, options);
@@ -79,10 +79,10 @@ namespace MessagePack.Formatters
                         ____result.quests = formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.List<global::DataStoreQuestSlot>>().Deserialize(ref reader, options);
                         break;
                     case 8:
-                        ____result.currencies = formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.Dictionary<global::CurrencyType, global::BigDecimal>>().Deserialize(ref reader, options);
+                        ____result.currencies = formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.Dictionary<global::CurrencyType, BigDecimal>>().Deserialize(ref reader, options);
                         break;
                     case 9:
-                        ____result.totalCurrencyEarnings = formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.Dictionary<global::CurrencyType, global::BigDecimal>>().Deserialize(ref reader, options);
+                        ____result.totalCurrencyEarnings = formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.Dictionary<global::CurrencyType, BigDecimal>>().Deserialize(ref reader, options);
                         break;
                     case 10:
                         ____result.ascensionUpgrades = formatterResolver.GetFormatterWithVerify<global::DataStoreAscensionUpgrades>().Deserialize(ref reader, options);
@@ -100,7 +100,7 @@ namespace MessagePack.Formatters
                         ____result.jokerShop = formatterResolver.GetFormatterWithVerify<global::DataStoreJokerShop>().Deserialize(ref reader, options);
                         break;
                     case 15:
-                        ____result.jokerDamageTaken = formatterResolver.GetFormatterWithVerify<global::BigDecimal>().Deserialize(ref reader, options);
+                        ____result.jokerDamageTaken = formatterResolver.GetFormatterWithVerify<BigDecimal>().Deserialize(ref reader, options);
                         break;
                     case 16:
                         ____result.runes = formatterResolver.GetFormatterWithVerify<global::DataStoreRunes>().Deserialize(ref reader, options);
@@ -112,7 +112,7 @@ namespace MessagePack.Formatters
                         ____result.isAscending = reader.ReadBoolean();
                         break;
                     case 19:
-                        ____result.chipsEarnedFromAscension = formatterResolver.GetFormatterWithVerify<global::BigDecimal>().Deserialize(ref reader, options);
+                        ____result.chipsEarnedFromAscension = formatterResolver.GetFormatterWithVerify<BigDecimal>().Deserialize(ref reader, options);
                         break;
                     default:
                         reader.Skip();

@@ -7,7 +7,7 @@ using UnityEngine;
 #pragma warning disable 162 // 宣言の途中で C# が到達できないコードを検出しました
 namespace MessagePack.Formatters
 {
-    public sealed class JokerTypeFormatter : global::MessagePack.IMessagePackFormatter<global::JokerType>
+    public sealed class JokerTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::JokerType>
     {
 
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::JokerType value, global::MessagePack.MessagePackSerializerOptions options)
@@ -23,7 +23,7 @@ namespace MessagePack.Formatters
 
 
     // QuestDefinition
-    public sealed class QuestDefinitionFormatter : global::MessagePack.IMessagePackFormatter<global::QuestDefinition>
+    public sealed class QuestDefinitionFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::QuestDefinition>
     {
 
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::QuestDefinition value, global::MessagePack.MessagePackSerializerOptions options)
@@ -79,7 +79,7 @@ namespace MessagePack.Formatters
 
 
     // Quest
-    public sealed class QuestFormatter : global::MessagePack.IMessagePackFormatter<global::Quest>
+    public sealed class QuestFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::Quest>
     {
 
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::Quest value, global::MessagePack.MessagePackSerializerOptions options)
@@ -145,7 +145,7 @@ namespace MessagePack.Formatters
 
 
     // QuestObjectiveDefinition
-    public sealed class QuestObjectiveDefinitionFormatter : global::MessagePack.IMessagePackFormatter<global::QuestObjectiveDefinition>
+    public sealed class QuestObjectiveDefinitionFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::QuestObjectiveDefinition>
     {
 
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::QuestObjectiveDefinition value, global::MessagePack.MessagePackSerializerOptions options)
@@ -201,7 +201,7 @@ namespace MessagePack.Formatters
 
 
     // QuestObjective
-    public sealed class QuestObjectiveFormatter : global::MessagePack.IMessagePackFormatter<global::QuestObjective>
+    public sealed class QuestObjectiveFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::QuestObjective>
     {
 
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::QuestObjective value, global::MessagePack.MessagePackSerializerOptions options)
@@ -256,7 +256,7 @@ namespace MessagePack.Formatters
     }
 
 
-    public sealed class QuestObjectiveTypeFormatter : global::MessagePack.IMessagePackFormatter<global::QuestObjectiveType>
+    public sealed class QuestObjectiveTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::QuestObjectiveType>
     {
 
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::QuestObjectiveType value, global::MessagePack.MessagePackSerializerOptions options)
@@ -271,7 +271,7 @@ namespace MessagePack.Formatters
     }
 
 
-    public sealed class QuestSlotStatusFormatter : global::MessagePack.IMessagePackFormatter<global::QuestSlotStatus>
+    public sealed class QuestSlotStatusFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::QuestSlotStatus>
     {
 
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::QuestSlotStatus value, global::MessagePack.MessagePackSerializerOptions options)
@@ -285,7 +285,7 @@ namespace MessagePack.Formatters
         }
     }
 
-    public sealed class QuestTypeFormatter : global::MessagePack.IMessagePackFormatter<global::QuestType>
+    public sealed class QuestTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::QuestType>
     {
 
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::QuestType value, global::MessagePack.MessagePackSerializerOptions options)
@@ -299,7 +299,7 @@ namespace MessagePack.Formatters
         }
     }
 
-    public sealed class SuitFormatter : global::MessagePack.IMessagePackFormatter<global::Suit>
+    public sealed class SuitFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::Suit>
     {
 
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::Suit value, global::MessagePack.MessagePackSerializerOptions options)
@@ -314,7 +314,7 @@ namespace MessagePack.Formatters
     }
 
 
-    public sealed class UpgradeKeyFormatter : global::MessagePack.IMessagePackFormatter<global::UpgradeKey>
+    public sealed class UpgradeKeyFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::UpgradeKey>
     {
 
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::UpgradeKey value, global::MessagePack.MessagePackSerializerOptions options)
@@ -329,7 +329,7 @@ namespace MessagePack.Formatters
     }
 
 
-    public sealed class ValueFormatter : global::MessagePack.IMessagePackFormatter<global::Value>
+    public sealed class ValueFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::Value>
     {
 
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::Value value, global::MessagePack.MessagePackSerializerOptions options)

@@ -41,7 +41,7 @@ namespace MessagePack.Resolvers
         {
             lookup = new global::System.Collections.Generic.Dictionary<Type, int>(56)
             {
-                {typeof(global::System.Collections.Generic.Dictionary<global::CurrencyType, global::BigDecimal>), 0 },
+                {typeof(global::System.Collections.Generic.Dictionary<global::CurrencyType, BigDecimal>), 0 },
                 {typeof(global::System.Collections.Generic.Dictionary<global::HandType, global::DataStoreHandTypeStats>), 1 },
                 {typeof(global::System.Collections.Generic.Dictionary<global::QuestObjectiveType, global::DataStoreAchievementProgress>), 2 },
                 {typeof(global::System.Collections.Generic.Dictionary<global::UpgradeKey, int>), 3 },
@@ -72,7 +72,7 @@ namespace MessagePack.Resolvers
                 {typeof(global::UpgradeKey), 28 },
                 {typeof(global::Value), 29 },
                 {typeof(global::IDataStoreJokerStoredData), 30 },
-                {typeof(global::BigDecimal), 31 },
+                {typeof(BigDecimal), 31 },
                 {typeof(global::Card), 32 },
                 {typeof(global::CurrencyAndValue), 33 },
                 {typeof(global::DataStore), 34 },
@@ -107,7 +107,7 @@ namespace MessagePack.Resolvers
 
             switch (key)
             {
-                case 0: return new global::MessagePack.Formatters.DictionaryFormatter<global::CurrencyType, global::BigDecimal>();
+                case 0: return new global::MessagePack.Formatters.DictionaryFormatter<global::CurrencyType, BigDecimal>();
                 case 1: return new global::MessagePack.Formatters.DictionaryFormatter<global::HandType, global::DataStoreHandTypeStats>();
                 case 2: return new global::MessagePack.Formatters.DictionaryFormatter<global::QuestObjectiveType, global::DataStoreAchievementProgress>();
                 case 3: return new global::MessagePack.Formatters.DictionaryFormatter<global::UpgradeKey, int>();

@@ -1,0 +1,25 @@
+public enum Value
+{
+    Two,
+    Three,
+    Four,
+    Five,
+    Six,
+    Seven,
+    Eight,
+    Nine,
+    Ten,
+    Jack,
+    Queen,
+    King,
+    Ace,
+    Beta,
+    Copyright,
+    d,
+    D,
+    AE,
+    P,
+    S,
+    Theta,
+    QuestionMark
+}

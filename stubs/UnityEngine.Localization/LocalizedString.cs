@@ -4,7 +4,6 @@
 // Arguments: {0}, {1} by position, {name} from a public property or field of an argument, each with an
 // optional ",alignment" and ":format" as in string.Format, formatted for the selected locale.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
@@ -16,8 +15,6 @@ namespace UnityEngine.Localization {
         public LocaleIdentifier(string code) => Code = code;
 
         public string Code { get; }
-
-        public override string ToString() => Code;
     }
 
     public class Locale {
@@ -30,8 +27,6 @@ namespace UnityEngine.Localization {
         public LocaleIdentifier Identifier { get; }
         public string LocaleName { get; set; }
         public string name { get; set; }
-
-        public override string ToString() => name;
     }
 
     public class LocalizedString {
@@ -116,7 +111,6 @@ namespace UnityEngine.Localization {
                 if (index < args.Count) return args[index];
             } else {
                 foreach (var arg in args) {
-                    if (arg is IDictionary dictionary && dictionary.Contains(selector)) return dictionary[selector];
                     if (arg == null) continue;
                     var type = arg.GetType();
                     var property = type.GetProperty(selector, BindingFlags.Public | BindingFlags.Instance);
@@ -127,7 +121,5 @@ namespace UnityEngine.Localization {
             }
             throw new FormatException($"No argument for {{{selector}}} in '{entry}' of {table} (arguments given: {args.Count})");
         }
-
-        public override string ToString() => $"{table}/{entry}";
     }
 }

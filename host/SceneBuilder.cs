@@ -1,0 +1,225 @@
+// The scene, built in code: what the game's scene file would hold. Every scene-level MonoBehaviour of the
+// game gets an object; each field its code reads is wired to an object of the scene (a manager of that
+// type, a child made for it, an inactive prefab template, or a ScriptableObject asset with blank
+// placeholder art), and the buttons are wired to the methods the code leaves for a scene to call.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using SimpleUnitySprings;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+public static class SceneBuilder {
+    const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+    static readonly Assembly game = typeof(GameManagerSingleton).Assembly;
+    static readonly Dictionary<Type, Component> managers = new();
+    static readonly Dictionary<Type, Component> templates = new();
+    static readonly Dictionary<Type, Object> assets = new();
+    static Transform prefabs, canvas;
+
+    /// <summary>How many hands and cards a hand the scene holds: the maximum levels of NumHands and NumCardsInHand.</summary>
+    const int Hands = 10, CardsPerHand = 7;
+
+    public static void Build(string sceneName) {
+        managers.Clear();
+        templates.Clear();
+        assets.Clear();
+        var roots = new List<GameObject>();
+        GameObject Root(string name, params Type[] types) {
+            var go = new GameObject(name, types);
+            go.SetActive(false);
+            roots.Add(go);
+            return go;
+        }
+        prefabs = new GameObject("Prefabs").transform;
+        prefabs.gameObject.SetActive(false);
+        Root("EventSystem", typeof(EventSystem));
+        var camera = Root("Main Camera", typeof(Camera));
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0, 0, -60);
+        var canvasGo = Root("Canvas", typeof(RectTransform), typeof(Canvas));
+        canvas = canvasGo.transform;
+        var world = Root("World");
+
+        foreach (var type in SceneTypes()) {
+            var parent = type == typeof(CameraMover) || type == typeof(FreeFlyCamera) ? null : IsUi(type) ? canvas : world.transform;
+            var go = parent == null ? camera : new GameObject(type.Name, typeof(RectTransform));
+            if (parent != null) go.transform.SetParent(parent, false);
+            managers[type] = go.AddComponent(type);
+            Dress(managers[type]);
+        }
+        foreach (var c in managers.Values.ToList()) Wire(c, 0);
+        Specials();
+        foreach (var root in roots) root.SetActive(true);
+    }
+
+    /// <summary>The game's concrete MonoBehaviours that are not parts of another: the scene's own objects. A part
+    /// is what a prefab or list field holds, and whatever a part holds.</summary>
+    static IEnumerable<Type> SceneTypes() {
+        var all = game.GetTypes().Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters).ToList();
+        var parts = new HashSet<Type>();
+        foreach (var t in all)
+            foreach (var f in SerializedFields(t))
+                if (IsPrefab(f.Name) || ElementType(f.FieldType) != f.FieldType) parts.UnionWith(all.Where(ElementType(f.FieldType).IsAssignableFrom));
+        for (int added = 1; added > 0;) {
+            added = 0;
+            foreach (var t in all.Where(parts.Contains).ToList())
+                foreach (var f in SerializedFields(t))
+                    foreach (var held in all.Where(f.FieldType.IsAssignableFrom))
+                        if (held != t && parts.Add(held)) added++;
+        }
+        return all.Where(t => !parts.Contains(t) || HasStaticInstance(t)).OrderBy(t => t.Name);
+    }
+
+    static bool IsPrefab(string fieldName) => fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+
+    static bool HasStaticInstance(Type t) => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Any(f => f.FieldType == t);
+
+    static bool IsUi(Type t) =>
+        typeof(UIBehaviour).IsAssignableFrom(t) || typeof(IEventSystemHandler).IsAssignableFrom(t)
+        || SerializedFields(t).Any(f => { var ft = ElementType(f.FieldType); return typeof(Graphic).IsAssignableFrom(ft) || typeof(Selectable).IsAssignableFrom(ft) || ft == typeof(TMP_Text) || ft == typeof(RectTransform); });
+
+    static Type ElementType(Type t) => t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : t;
+
+    static IEnumerable<FieldInfo> SerializedFields(Type type) {
+        for (var t = type; t != null && t.Assembly == game; t = t.BaseType)
+            foreach (var f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
+                if (!f.IsInitOnly && !f.IsLiteral && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)))
+                    yield return f;
+    }
+
+    /// <summary>Fills each empty reference field of a game object or asset. A list of serializable entries keyed
+    /// by an enum (a lookup table such as CardData's sprites per suit) gets one entry per enum value.</summary>
+    static void Wire(object target, int depth, Transform owner = null) {
+        owner ??= (target as Component)?.transform;
+        foreach (var f in SerializedFields(target.GetType())) {
+            var value = f.GetValue(target);
+            if (value is Object o && o != null) continue;
+            var et = ElementType(f.FieldType);
+            if (value == null && f.FieldType.IsGenericType && !f.FieldType.IsArray && et != f.FieldType)
+                f.SetValue(target, value = Activator.CreateInstance(f.FieldType));
+            if (value == null && f.FieldType.Assembly == typeof(Object).Assembly && f.FieldType.IsClass && !typeof(Object).IsAssignableFrom(f.FieldType)
+                && f.FieldType.Namespace == "UnityEngine" && f.FieldType.GetConstructor(Type.EmptyTypes) != null) {
+                f.SetValue(target, Activator.CreateInstance(f.FieldType));
+                continue;
+            }
+            if (value is IList list && !f.FieldType.IsArray) {
+                if (list.Count > 0 || depth > 3) continue;
+                if (IsAsset(et) && f.Name.EndsWith("s")) list.Add(Make(et, f.Name, owner, depth));
+                else if (typeof(Component).IsAssignableFrom(et) && et.Assembly != game && owner != null)
+                    for (int i = 0; i < 4; i++) list.Add(Make(et, f.Name + i, owner, depth));
+                else if (IsEntry(et) && SerializedFields(et).FirstOrDefault() is { FieldType.IsEnum: true } key)
+                    foreach (var k in Enum.GetValues(key.FieldType)) {
+                        var entry = Activator.CreateInstance(et);
+                        key.SetValue(entry, k);
+                        Wire(entry, depth + 1, owner);
+                        list.Add(entry);
+                    }
+                continue;
+            }
+            if (value == null && IsEntry(f.FieldType) && depth < 3) {
+                var entry = Activator.CreateInstance(f.FieldType);
+                Wire(entry, depth + 1, owner);
+                f.SetValue(target, entry);
+                continue;
+            }
+            if (value != null) continue;
+            var made = Make(f.FieldType, f.Name, owner, depth);
+            if (made != null) f.SetValue(target, made);
+        }
+    }
+
+    static bool IsEntry(Type t) => t.Assembly == game && t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute)) && t.GetConstructor(Type.EmptyTypes) != null;
+
+    static bool IsAsset(Type t) => typeof(ScriptableObject).IsAssignableFrom(t) || t == typeof(Sprite) || t == typeof(AudioClip) || t == typeof(Texture2D) || t == typeof(Material);
+
+    static object Make(Type type, string fieldName, Transform owner, int depth) {
+        bool prefab = IsPrefab(fieldName);
+        if (type == typeof(Sprite)) return Asset(() => { var s = Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f)); s.name = "Placeholder"; return s; });
+        if (type == typeof(Texture2D)) return Asset(() => new Texture2D(64, 64));
+        if (type == typeof(AudioClip)) return Asset(() => AudioClip.Create("Placeholder", 22050, 1, 44100, false));
+        if (type == typeof(Material)) return new Material(Shader.Find("Standard")) { name = fieldName };
+        if (type == typeof(AudioMixerGroup)) return Asset(() => new AudioMixerGroup { name = fieldName, audioMixer = (AudioMixer)Asset(() => new AudioMixer()) });
+        if (type == typeof(AudioMixer)) return Asset(() => new AudioMixer());
+        if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) {
+            var so = ScriptableObject.CreateInstance(type);
+            so.name = fieldName;
+            if (depth < 3) Wire(so, depth + 1);
+            return so;
+        }
+        if (owner == null || depth > 3) return null;
+        if (type == typeof(GameObject)) return prefab ? Template(typeof(Transform), fieldName).gameObject : Child(fieldName, owner).gameObject;
+        if (!typeof(Component).IsAssignableFrom(type)) return null;
+        if (type == typeof(Transform) || type == typeof(RectTransform)) return Child(fieldName, owner);
+        if (managers.TryGetValue(type, out var manager) && !prefab) return manager;
+        var concrete = Concrete(type);
+        if (concrete == null) return null;
+        if (prefab) return Template(concrete, fieldName);
+        var child = Child(fieldName, owner);
+        var c = child.gameObject.AddComponent(concrete);
+        Dress(c);
+        if (concrete.Assembly == game) Wire(c, depth + 1);
+        return c;
+    }
+
+    /// <summary>Blank placeholders a component of the engine needs to work: a material, a clip.</summary>
+    static void Dress(Component c) {
+        if (c is Renderer r) r.sharedMaterial = new Material(Shader.Find("Standard")) { name = c.name };
+        if (c is AudioSource a) a.clip = (AudioClip)Make(typeof(AudioClip), "clip", null, 0);
+        if (c is ParticleSystem p) { var main = p.main; main.startLifetime = 1f; }
+    }
+
+    static Object Asset(Func<Object> make) {
+        var key = make.Method.ReturnType;
+        return make();
+    }
+
+    static Type Concrete(Type type) {
+        if (type == typeof(TMP_Text)) return typeof(TextMeshProUGUI);
+        if (type == typeof(Graphic)) return typeof(Image);
+        if (type == typeof(Collider)) return typeof(BoxCollider);
+        if (!type.IsAbstract) return type;
+        return game.GetTypes().FirstOrDefault(t => type.IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters);
+    }
+
+    static Transform Child(string name, Transform parent) {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent, false);
+        return go.transform;
+    }
+
+    /// <summary>An inactive template the code instantiates: one per component type.</summary>
+    static Component Template(Type type, string name) {
+        if (templates.TryGetValue(type, out var t)) return t;
+        var go = new GameObject(type.Name, typeof(RectTransform));
+        go.transform.SetParent(prefabs, false);
+        var c = type == typeof(Transform) ? go.transform : go.AddComponent(type);
+        Dress(c);
+        templates[type] = c;
+        if (type.Assembly == game) Wire(c, 1);
+        return c;
+    }
+
+    static T Manager<T>() where T : Component => managers.TryGetValue(typeof(T), out var c) ? (T)c : null;
+
+    /// <summary>What the generic wiring can't tell: the hands, and the buttons wired to scene methods.</summary>
+    static void Specials() {
+        var hands = Manager<HandsController>();
+        if (hands != null) {
+            hands.gameObject.AddComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+            for (int i = 0; i < Hands; i++) {
+                var hand = (CardHandController)Make(typeof(CardHandController), $"Hand{i + 1}", hands.transform, 0);
+                hand.buyButton.gameObject.SetActive(false);
+                for (int c = 0; c < CardsPerHand; c++)
+                    hand.cards.Add((CardController)Make(typeof(CardController), $"Card{c + 1}", hand.cardParent, 1));
+                hands.handControllers.Add(hand);
+            }
+        }
+    }
+}

@@ -78,7 +78,7 @@ public class CopyHighestCardJoker : BaseJoker<JokerCopyHighestCardData>
         if(card == null) return "";
         var valuesText = LocalizationHelper.Listify(card.Value.Select(x => CardController.GetFullText(x)));
         var suitsText = LocalizationHelper.Listify(card.Suit.Select(x => CardController.GetText(x)));
-        return LocalizationHelper.GetLocalizedString("CARD_TOOLTIP_TITLE", valuesText, suitsText);
+        return LocalizationHelper.GetLocalizedString("CARD_TOOLTIP_TITLE", new { value = valuesText, suit = suitsText });
     }
     
     private static string GetCardRarity(Card card)

@@ -102,7 +102,7 @@ public static class ExpeditionManager {
 			multiplier = 1.6f;
 		} else if (expeditionType == ExpeditionType.Destroy) {
 			numExpeditions = hand.numDestroyExpeditions;
-			baseCost = 500000f * GetBaseCostMultiplier(GlobalDataStore.ds.ascensionUpgrades.GetUpgradeLevel(UpgradeKey.ExploreExpeditionCardChoices));
+			baseCost = 500000f * GetBaseCostMultiplier(GlobalDataStore.ds.ascensionUpgrades.GetUpgradeLevel(UpgradeKey.DestroyExpeditionCardChoices));
 			multiplier = 2f;
 		} else if (expeditionType == ExpeditionType.Merge) {
 			numExpeditions = hand.numMergeExpeditions;

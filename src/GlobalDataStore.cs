@@ -12,7 +12,7 @@ public class GlobalDataStore
     public static DataStore ds = new DataStore();
     public delegate void DataStoreChangedEvent();
     public static event DataStoreChangedEvent OnDataStoreChanged;
-    private static readonly MessagePackSerializerOptions serializerOptions;
+    internal static readonly MessagePackSerializerOptions serializerOptions;
 
     static GlobalDataStore()
     {

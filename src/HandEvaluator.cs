@@ -236,13 +236,13 @@ public class HandEvaluator
     
     private static HashSet<Card> FindBestMultiPairOrNull(Dictionary<Value, HashSet<Card>> cardsByValue, int pair1Size, int pair2Size)
     {
-        for (int i = 12; i >= 0; i--)
+        for (int i = 21; i >= 0; i--)
         {
             var triedValue = (Value)i;
             if (!cardsByValue.ContainsKey(triedValue)) continue;
             if (cardsByValue[triedValue].Count < pair1Size) continue;
             
-            for (int j = 12; j >= 0; j--)
+            for (int j = 21; j >= 0; j--)
             {
                 if (i == j) continue;
                 var allowedValue = (Value)j;
@@ -287,7 +287,7 @@ public class HandEvaluator
         evaluationResult.earnedGameTime = GlobalDataStore.ds.elapsedGameTime;
         if(dataStoreHand != null && dataStoreHand.joker != null)
         {
-            evaluationResult.joker = MessagePackSerializer.Deserialize<DataStoreJoker>(MessagePackSerializer.Serialize(dataStoreHand.joker));
+            evaluationResult.joker = MessagePackSerializer.Deserialize<DataStoreJoker>(MessagePackSerializer.Serialize(dataStoreHand.joker, GlobalDataStore.serializerOptions), GlobalDataStore.serializerOptions);
         }
         return evaluationResult;
     }
@@ -699,13 +699,13 @@ public class HandEvaluator
     
     private static HashSet<Card> FindBestFullerHouseOrNull(Dictionary<Value, HashSet<Card>> cardsByValue)
     {
-        for (int i = 12; i >= 0; i--)
+        for (int i = 21; i >= 0; i--)
         {
             var triedValue = (Value)i;
             if (!cardsByValue.ContainsKey(triedValue)) continue;
             if (cardsByValue[triedValue].Count < 4) continue;
             
-            for (int j = 12; j >= 0; j--)
+            for (int j = 21; j >= 0; j--)
             {
                 if (i == j) continue;
                 var allowedValue = (Value)j;
@@ -729,13 +729,13 @@ public class HandEvaluator
     
     private static HashSet<Card> FindBestTwoTripsOrNull(Dictionary<Value, HashSet<Card>> cardsByValue)
     {
-        for (int i = 12; i >= 0; i--)
+        for (int i = 21; i >= 0; i--)
         {
             var value1 = (Value)i;
             if (!cardsByValue.ContainsKey(value1)) continue;
             if (cardsByValue[value1].Count < 3) continue;
             
-            for (int j = 12; j >= 0; j--)
+            for (int j = 21; j >= 0; j--)
             {
                 if (i == j) continue;
                 var value2 = (Value)j;
@@ -759,13 +759,13 @@ public class HandEvaluator
     
     private static HashSet<Card> FindBestThreePairsOrNull(Dictionary<Value, HashSet<Card>> cardsByValue)
     {
-        for (int i = 12; i >= 0; i--)
+        for (int i = 21; i >= 0; i--)
         {
             var value1 = (Value)i;
             if (!cardsByValue.ContainsKey(value1)) continue;
             if (cardsByValue[value1].Count < 2) continue;
             
-            for (int j = 12; j >= 0; j--)
+            for (int j = 21; j >= 0; j--)
             {
                 
                 if (i == j) continue;
@@ -773,7 +773,7 @@ public class HandEvaluator
                 if (!cardsByValue.ContainsKey(value2)) continue;
                 if (cardsByValue[value2].Count < 2) continue;
 
-                for (int k = 12; k >= 0; k--)
+                for (int k = 21; k >= 0; k--)
                 {
                     if (k == i || k == j) continue;
                     var value3 = (Value)k;

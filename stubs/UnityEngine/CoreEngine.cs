@@ -227,6 +227,7 @@ namespace UnityEngine {
             QuitRequested = false;
             PlayerPrefs.Reload();
             Input.ResetInputState();
+            UnityEngine.Localization.Settings.LocalizationSettings.Reload();
         }
 
         sealed class LoopContext : SynchronizationContext {

@@ -34,10 +34,10 @@ public class SlipTests : GameTest {
             GlobalDataStore.ds.runeUpgrades.upgrades[UpgradeKey.RuneHandScoreBonus] = level;
             var result = new EvaluationResult { score = 1, handType = HandType.HighCard, involvedCards = { card } };
             damage.Add(0);
-            onFlipEnd.Invoke(hand, new object[] { null, null, result, false, false });
+            onFlipEnd.Invoke(hand, new object[] { null, null, result, false, false }); // the unbound hand answers the null hand's flip
             Engine.RunFor(1.2f);
         }
-        Assert.Equal(4, damage.Count);
+        Assert.Equal((BigDecimal)100, damage[0]);
         for (int i = 1; i < damage.Count; i++) Assert.True(damage[i] > damage[i - 1], $"level {i}: {damage[i]} after {damage[i - 1]}");
         Assert.Empty(Engine.Exceptions);
     }

@@ -253,7 +253,7 @@ public class CardHandController : DynamicScrollCell<DataStoreHand>, IPointerClic
                 float valueScore = HandEvaluator.GetValueScore(card);
                 float suitScore = HandEvaluator.GetSuitScore(card);
                 float totalScore = valueScore + suitScore;
-                float percentBonus = 1 + JokerCharacterManager.GetRuneDamageBonusPercentForHands() / 100 * totalScore;
+                float percentBonus = 1 + JokerCharacterManager.GetRuneDamageBonusPercentForHands() / 100f * totalScore;
                 BigDecimal modifiedDamage = card.CardPower * (BigDecimal)(double)percentBonus;
                 
                 if (card.CardPowerType == CardPowerType.Melee)

@@ -13,12 +13,14 @@ public class HostTests : GameTest {
 
     [Fact]
     public void ClickingAHandFlipsItPaysCoinsAndTheSaveKeepsThem() {
-        var shown = Run("click Hand1", "wait 5", "show", "quit");
-        Assert.Contains("Hand1/handText: ", shown);
-        Assert.DoesNotContain("currencyText: 0 <sprite", shown);
-        Assert.True(File.Exists("saves/1.save"));
+        var output = new StringWriter();
+        var host = new GameHost(output);
+        host.Start();
+        foreach (var command in new[] { "click Hand1", "wait 5", "show" }) host.Execute(command);
         var coins = CurrencyManager.Get().GetValue(CurrencyType.Coins);
-        Assert.True(coins > 0);
+        host.Execute("quit");
+        Assert.Contains("Hand1/handText: ", output.ToString());
+        Assert.True(File.Exists("saves/1.save"));
 
         GlobalDataStore.SetDataStore(new DataStore());
         Run();

@@ -1,13 +1,12 @@
 // The scene, built in code: what the game's scene file would hold. Every scene-level MonoBehaviour of the
 // game gets an object; each field its code reads is wired to an object of the scene (a manager of that
 // type, a child made for it, an inactive prefab template, or a ScriptableObject asset with blank
-// placeholder art), and the buttons are wired to the methods the code leaves for a scene to call.
+// placeholder art).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using SimpleUnitySprings;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -20,7 +19,6 @@ public static class SceneBuilder {
     static readonly Assembly game = typeof(GameManagerSingleton).Assembly;
     static readonly Dictionary<Type, Component> managers = new();
     static readonly Dictionary<Type, Component> templates = new();
-    static readonly Dictionary<Type, Object> assets = new();
     static Transform prefabs, canvas;
 
     /// <summary>How many hands and cards a hand the scene holds: the maximum levels of NumHands and NumCardsInHand.</summary>
@@ -29,7 +27,6 @@ public static class SceneBuilder {
     public static void Build(string sceneName) {
         managers.Clear();
         templates.Clear();
-        assets.Clear();
         var roots = new List<GameObject>();
         GameObject Root(string name, params Type[] types) {
             var go = new GameObject(name, types);
@@ -141,12 +138,16 @@ public static class SceneBuilder {
 
     static object Make(Type type, string fieldName, Transform owner, int depth) {
         bool prefab = IsPrefab(fieldName);
-        if (type == typeof(Sprite)) return Asset(() => { var s = Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f)); s.name = "Placeholder"; return s; });
-        if (type == typeof(Texture2D)) return Asset(() => new Texture2D(64, 64));
-        if (type == typeof(AudioClip)) return Asset(() => AudioClip.Create("Placeholder", 22050, 1, 44100, false));
+        if (type == typeof(Sprite)) {
+            var s = Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
+            s.name = "Placeholder";
+            return s;
+        }
+        if (type == typeof(Texture2D)) return new Texture2D(64, 64);
+        if (type == typeof(AudioClip)) return AudioClip.Create("Placeholder", 22050, 1, 44100, false);
         if (type == typeof(Material)) return new Material(Shader.Find("Standard")) { name = fieldName };
-        if (type == typeof(AudioMixerGroup)) return Asset(() => new AudioMixerGroup { name = fieldName, audioMixer = (AudioMixer)Asset(() => new AudioMixer()) });
-        if (type == typeof(AudioMixer)) return Asset(() => new AudioMixer());
+        if (type == typeof(AudioMixerGroup)) return new AudioMixerGroup { name = fieldName, audioMixer = new AudioMixer() };
+        if (type == typeof(AudioMixer)) return new AudioMixer();
         if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) {
             var so = ScriptableObject.CreateInstance(type);
             so.name = fieldName;
@@ -154,13 +155,13 @@ public static class SceneBuilder {
             return so;
         }
         if (owner == null || depth > 3) return null;
-        if (type == typeof(GameObject)) return prefab ? Template(typeof(Transform), fieldName).gameObject : Child(fieldName, owner).gameObject;
+        if (type == typeof(GameObject)) return prefab ? Template(typeof(Transform)).gameObject : Child(fieldName, owner).gameObject;
         if (!typeof(Component).IsAssignableFrom(type)) return null;
         if (type == typeof(Transform) || type == typeof(RectTransform)) return Child(fieldName, owner);
         if (managers.TryGetValue(type, out var manager) && !prefab) return manager;
         var concrete = Concrete(type);
         if (concrete == null) return null;
-        if (prefab) return Template(concrete, fieldName);
+        if (prefab) return Template(concrete);
         var child = Child(fieldName, owner);
         var c = child.gameObject.AddComponent(concrete);
         Dress(c);
@@ -173,11 +174,6 @@ public static class SceneBuilder {
         if (c is Renderer r) r.sharedMaterial = new Material(Shader.Find("Standard")) { name = c.name };
         if (c is AudioSource a) a.clip = (AudioClip)Make(typeof(AudioClip), "clip", null, 0);
         if (c is ParticleSystem p) { var main = p.main; main.startLifetime = 1f; }
-    }
-
-    static Object Asset(Func<Object> make) {
-        var key = make.Method.ReturnType;
-        return make();
     }
 
     static Type Concrete(Type type) {
@@ -195,7 +191,7 @@ public static class SceneBuilder {
     }
 
     /// <summary>An inactive template the code instantiates: one per component type.</summary>
-    static Component Template(Type type, string name) {
+    static Component Template(Type type) {
         if (templates.TryGetValue(type, out var t)) return t;
         var go = new GameObject(type.Name, typeof(RectTransform));
         go.transform.SetParent(prefabs, false);
@@ -208,7 +204,7 @@ public static class SceneBuilder {
 
     static T Manager<T>() where T : Component => managers.TryGetValue(typeof(T), out var c) ? (T)c : null;
 
-    /// <summary>What the generic wiring can't tell: the hands, and the buttons wired to scene methods.</summary>
+    /// <summary>What the generic wiring can't tell: the hands on their world-space canvas, with their cards.</summary>
     static void Specials() {
         var hands = Manager<HandsController>();
         if (hands != null) {

@@ -15,7 +15,6 @@ namespace UnityEngine {
         public static bool isPlaying => true;
         public static string version => "1.0";
         public static int targetFrameRate { get; set; } = -1;
-        public static string persistentDataPath => Directory.GetCurrentDirectory();
         public static void Quit() => Engine.Quit();
         public static void OpenURL(string url) => Console.WriteLine($"Open URL: {url}");
     }
@@ -52,8 +51,6 @@ namespace UnityEngine {
 
         internal static void Reload() => values = null;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetString(string key, string value) => Values[key] = value;
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
@@ -82,7 +79,7 @@ namespace UnityEngine.SceneManagement {
 
         /// <summary>Builds the named scene now through the registered builder.</summary>
         public static void LoadScene(string sceneName) {
-            Engine.UnloadScene(false);
+            Engine.UnloadScene();
             activeScene = sceneName;
             sceneBuilder?.Invoke(sceneName);
         }

@@ -40,12 +40,6 @@ namespace UnityEngine {
             return a;
         }
 
-        public static Awaitable EndOfFrameAsync(CancellationToken cancellationToken = default) {
-            var a = new Awaitable();
-            Engine.EndOfFrame(() => a.Complete());
-            return a;
-        }
-
         public readonly struct Awaiter : INotifyCompletion {
             readonly Awaitable awaitable;
             public Awaiter(Awaitable awaitable) => this.awaitable = awaitable;
@@ -84,12 +78,7 @@ namespace UnityEngine {
         internal readonly Awaitable done = new();
         public bool isDone => done.IsCompleted;
         public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
-        internal void Finish() {
-            done.Complete();
-            completed?.Invoke(this);
-        }
+        internal void Finish() => done.Complete();
         public Awaitable.Awaiter GetAwaiter() => done.GetAwaiter();
     }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine {
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float smoothDeltaTime => deltaTime;
     }
 
     public static class Engine {
@@ -50,7 +48,7 @@ namespace UnityEngine {
             var m = Message(target.GetType(), name);
             if (m == null) return;
             try {
-                var result = m.Invoke(target, null);
+                m.Invoke(target, null);
             } catch (TargetInvocationException e) {
                 Debug.LogException(e.InnerException);
             }
@@ -206,19 +204,19 @@ namespace UnityEngine {
         internal static void Quit() {
             foreach (var c in live.ToList()) if (!c.destroyed) Send(c, "OnApplicationQuit");
             PlayerPrefs.Save();
-            foreach (var go in RootGameObjects()) DestroyNow(go);
+            UnloadScene();
             QuitRequested = true;
         }
 
-        /// <summary>Destroys the scene objects (keeping those marked DontDestroyOnLoad unless all is set).</summary>
-        internal static void UnloadScene(bool all) {
-            foreach (var go in RootGameObjects().Where(g => all || !g.dontDestroyOnLoad)) DestroyNow(go);
+        /// <summary>Destroys the scene's objects.</summary>
+        internal static void UnloadScene() {
+            foreach (var go in RootGameObjects()) DestroyNow(go);
         }
 
         /// <summary>Destroys everything and sets time back to zero; for a fresh start in one process.</summary>
         public static void Reset() {
             SynchronizationContext.SetSynchronizationContext(context);
-            UnloadScene(true);
+            UnloadScene();
             objects.Clear(); live.Clear(); pendingStart.Clear(); pendingDestroy.Clear(); timers.Clear();
             nextFrame.Clear(); endOfFrame.Clear(); context.Clear(); Exceptions.Clear();
             Time.time = Time.unscaledTime = Time.realtimeSinceStartup = Time.deltaTime = Time.unscaledDeltaTime = 0;

@@ -29,16 +29,6 @@ namespace UnityEngine {
             Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj) {
-            if (IsNull(obj)) return;
-            Engine.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target) {
-            var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
-        }
-
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays, null);
@@ -46,8 +36,6 @@ namespace UnityEngine {
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, (position, rotation));
 
         public static T FindObjectOfType<T>(bool includeInactive = false) where T : Object => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
-        public static T FindFirstObjectByType<T>() where T : Object => FindObjectOfType<T>();
-        public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
         public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object {
             if (typeof(GameObject).IsAssignableFrom(typeof(T)))
                 return Engine.AllGameObjects().Where(g => includeInactive || g.activeInHierarchy).Cast<T>().ToArray();
@@ -59,7 +47,6 @@ namespace UnityEngine {
     public sealed class GameObject : Object {
         internal readonly List<Component> components = new();
         internal bool activeSelfValue = true;
-        internal bool dontDestroyOnLoad;
         public Transform transform { get; internal set; }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
@@ -130,12 +117,6 @@ namespace UnityEngine {
             }
             return default;
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) {
-            var result = new List<T>();
-            for (var t = transform; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) result.AddRange(t.gameObject.GetComponents<T>());
-            return result.ToArray();
-        }
 
         public static GameObject Find(string name) => Engine.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
     }
@@ -154,7 +135,6 @@ namespace UnityEngine {
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => gameObject.GetComponentInParent<T>(includeInactive);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObject.GetComponentsInParent<T>(includeInactive);
         internal virtual bool IsEnabled => true;
     }
 
@@ -172,13 +152,7 @@ namespace UnityEngine {
         internal override bool IsEnabled => enabledValue;
     }
 
-    public class MonoBehaviour : Behaviour {
-        public void Invoke(string methodName, float time) {
-            var method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            Engine.At(Time.time + time, true, () => { if (this) method.Invoke(this, null); });
-        }
-        public static void print(object message) => Debug.Log(message);
-    }
+    public class MonoBehaviour : Behaviour { }
 
     public class ScriptableObject : Object {
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));

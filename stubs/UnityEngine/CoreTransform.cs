@@ -27,9 +27,6 @@ namespace UnityEngine {
             set => SetParent(value, true);
         }
 
-        public Transform root => parentValue == null ? this : parentValue.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
@@ -69,7 +66,7 @@ namespace UnityEngine {
             get => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
         }
 
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
 
@@ -95,7 +92,6 @@ namespace UnityEngine {
         }
 
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) {
             var q = Quaternion.Euler(eulers);
@@ -111,13 +107,6 @@ namespace UnityEngine {
         public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
 
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp) {
-            var dir = worldPosition - position;
-            if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir, worldUp);
-        }
-        public void LookAt(Transform target) => LookAt(target.position);
-
         public Transform Find(string path) {
             Transform current = this;
             foreach (var part in path.Split('/')) {
@@ -129,22 +118,6 @@ namespace UnityEngine {
             return current;
         }
 
-        public bool IsChildOf(Transform other) {
-            for (var t = this; t != null; t = t.parentValue) if (t == other) return true;
-            return false;
-        }
-
-        public int GetSiblingIndex() => parentValue == null ? 0 : parentValue.children.IndexOf(this);
-        public void SetSiblingIndex(int index) {
-            if (parentValue == null) return;
-            parentValue.children.Remove(this);
-            parentValue.children.Insert(Mathf.Clamp(index, 0, parentValue.children.Count), this);
-        }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren() {
-            foreach (var c in new List<Transform>(children)) c.SetParent(null);
-        }
     }
 
     public sealed class RectTransform : Transform {
@@ -180,17 +153,6 @@ namespace UnityEngine {
             }
         }
 
-        public Vector3 anchoredPosition3D {
-            get => new Vector3(anchoredPosition.x, anchoredPosition.y, localPosition.z);
-            set { anchoredPosition = value; localPosition = new Vector3(localPosition.x, localPosition.y, value.z); }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size) {
-            var pr = ParentRect;
-            if (axis == Axis.Horizontal) sizeDelta = new Vector2(size - pr.width * (anchorMax.x - anchorMin.x), sizeDelta.y);
-            else sizeDelta = new Vector2(sizeDelta.x, size - pr.height * (anchorMax.y - anchorMin.y));
-        }
-
         public void GetWorldCorners(Vector3[] fourCornersArray) {
             var r = rect;
             fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
@@ -198,7 +160,5 @@ namespace UnityEngine {
             fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
             fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
         }
-
-        public enum Axis { Horizontal, Vertical }
     }
 }

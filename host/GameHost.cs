@@ -26,8 +26,13 @@ public class GameHost {
         Engine.Frame();
     }
 
-    public static string PathOf(GameObject go) =>
-        go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
+    /// <summary>The object's path; a name its earlier siblings share gets its place among them, as in Row[2].</summary>
+    public static string PathOf(GameObject go) {
+        var parent = go.transform.parent;
+        if (parent == null) return go.name;
+        int same = parent.Cast<Transform>().TakeWhile(t => t != go.transform).Count(t => t.name == go.name);
+        return PathOf(parent.gameObject) + "/" + go.name + (same > 0 ? $"[{same}]" : "");
+    }
 
     /// <summary>The active object named so, or whose path ends with the given path.</summary>
     public static GameObject Find(string name) {

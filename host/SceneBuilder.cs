@@ -19,10 +19,10 @@ public static class SceneBuilder {
     static readonly Assembly game = typeof(GameManagerSingleton).Assembly;
     static readonly Dictionary<Type, Component> managers = new();
     static readonly Dictionary<Type, Component> templates = new();
-    static Transform prefabs, canvas;
+    static Transform prefabs, canvas, world;
 
     /// <summary>How many hands and cards a hand the scene holds: the maximum levels of NumHands and NumCardsInHand.</summary>
-    const int Hands = 10, CardsPerHand = 7;
+    const int HandCount = 10, CardsPerHand = 7;
 
     public static void Build(string sceneName) {
         managers.Clear();
@@ -37,20 +37,25 @@ public static class SceneBuilder {
         prefabs = new GameObject("Prefabs").transform;
         prefabs.gameObject.SetActive(false);
         Root("EventSystem", typeof(EventSystem));
-        var camera = Root("Main Camera", typeof(Camera));
+        var rig = Root("Camera Rig");
+        var camera = new GameObject("Main Camera", typeof(Camera));
         camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 0, -60);
+        camera.transform.SetParent(rig.transform, false);
+        camera.transform.localPosition = new Vector3(0, 0, -60);
         var canvasGo = Root("Canvas", typeof(RectTransform), typeof(Canvas));
         canvas = canvasGo.transform;
-        var world = Root("World");
+        world = Root("World").transform;
 
         foreach (var type in SceneTypes()) {
-            var parent = type == typeof(CameraMover) || type == typeof(FreeFlyCamera) ? null : IsUi(type) ? canvas : world.transform;
-            var go = parent == null ? camera : new GameObject(type.Name, typeof(RectTransform));
+            var parent = type == typeof(CameraMover) || type == typeof(FreeFlyCamera) ? null : IsUi(type) ? canvas : world;
+            var go = type == typeof(CameraMover) ? rig : parent == null ? camera : new GameObject(type.Name, typeof(RectTransform));
             if (parent != null) go.transform.SetParent(parent, false);
+            foreach (var required in type.GetCustomAttributes<RequireComponent>())
+                if (go.GetComponent(required.m_Type0) == null) go.AddComponent(required.m_Type0);
             managers[type] = go.AddComponent(type);
             Dress(managers[type]);
         }
+        managers[typeof(Camera)] = camera.GetComponent<Camera>();
         foreach (var c in managers.Values.ToList()) Wire(c, 0);
         Specials();
         foreach (var root in roots) root.SetActive(true);
@@ -71,8 +76,14 @@ public static class SceneBuilder {
                     foreach (var held in all.Where(f.FieldType.IsAssignableFrom))
                         if (held != t && parts.Add(held)) added++;
         }
-        return all.Where(t => !parts.Contains(t) || HasStaticInstance(t)).OrderBy(t => t.Name);
+        foreach (var t in all)
+            parts.UnionWith(SerializedFields(t).GroupBy(f => f.FieldType).Where(g => g.Count() > 1 && all.Contains(g.Key)).Select(g => g.Key));
+        return all.Where(t => (!parts.Contains(t) || HasStaticInstance(t)) && !PlacedBySpecials.Contains(t)).OrderBy(t => t.Name);
     }
+
+    /// <summary>Parts the scene holds in given places (texts with keys, the upgrade trees of their screens, the
+    /// pausing dialog) and what the code adds itself.</summary>
+    static readonly Type[] PlacedBySpecials = { typeof(StaticTextLocalizer), typeof(UpgradeGraphRenderer), typeof(PauseGameOnEnable), typeof(RunLambdaOnUpdate) };
 
     static bool IsPrefab(string fieldName) => fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
 
@@ -102,13 +113,14 @@ public static class SceneBuilder {
             if (value == null && f.FieldType.IsGenericType && !f.FieldType.IsArray && et != f.FieldType)
                 f.SetValue(target, value = Activator.CreateInstance(f.FieldType));
             if (value == null && f.FieldType.Assembly == typeof(Object).Assembly && f.FieldType.IsClass && !typeof(Object).IsAssignableFrom(f.FieldType)
-                && f.FieldType.Namespace == "UnityEngine" && f.FieldType.GetConstructor(Type.EmptyTypes) != null) {
+                && f.FieldType.Namespace.StartsWith("UnityEngine") && f.FieldType.GetConstructor(Type.EmptyTypes) != null) {
                 f.SetValue(target, Activator.CreateInstance(f.FieldType));
                 continue;
             }
             if (value is IList list && !f.FieldType.IsArray) {
                 if (list.Count > 0 || depth > 3) continue;
                 if (IsAsset(et) && f.Name.EndsWith("s")) list.Add(Make(et, f.Name, owner, depth));
+                else if (et == typeof(Color)) list.Add(Color.white);
                 else if (typeof(Component).IsAssignableFrom(et) && et.Assembly != game && owner != null)
                     for (int i = 0; i < 4; i++) list.Add(Make(et, f.Name + i, owner, depth));
                 else if (IsEntry(et) && SerializedFields(et).FirstOrDefault() is { FieldType.IsEnum: true } key)
@@ -204,18 +216,122 @@ public static class SceneBuilder {
 
     static T Manager<T>() where T : Component => managers.TryGetValue(typeof(T), out var c) ? (T)c : null;
 
-    /// <summary>What the generic wiring can't tell: the hands on their world-space canvas, with their cards.</summary>
+    /// <summary>What the generic wiring can't tell: the hands on their world-space canvas, with their cards and
+    /// jokers; the screens, closed until their buttons open them; the world props spread in front of the camera.</summary>
     static void Specials() {
+        Hands();
+        Screens();
+        Props();
+    }
+
+    static void Hands() {
         var hands = Manager<HandsController>();
-        if (hands != null) {
-            hands.gameObject.AddComponent<Canvas>().renderMode = RenderMode.WorldSpace;
-            for (int i = 0; i < Hands; i++) {
-                var hand = (CardHandController)Make(typeof(CardHandController), $"Hand{i + 1}", hands.transform, 0);
-                hand.buyButton.gameObject.SetActive(false);
-                for (int c = 0; c < CardsPerHand; c++)
-                    hand.cards.Add((CardController)Make(typeof(CardController), $"Card{c + 1}", hand.cardParent, 1));
-                hands.handControllers.Add(hand);
-            }
+        hands.transform.localPosition = new Vector3(0, -15, 0);
+        hands.gameObject.AddComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+        for (int i = 0; i < HandCount; i++) {
+            var hand = (CardHandController)Make(typeof(CardHandController), $"Hand{i + 1}", hands.transform, 0);
+            hand.buyButton.gameObject.SetActive(false);
+            for (int c = 0; c < CardsPerHand; c++)
+                hand.cards.Add((CardController)Make(typeof(CardController), $"Card{c + 1}", hand.cardParent, 1));
+            // The hand's expedition parts are the ones its expedition control drives.
+            foreach (var f in SerializedFields(typeof(ExpeditionButton)))
+                typeof(CardHandController).GetField(f.Name)?.SetValue(hand, f.GetValue(hand.expeditionButton));
+            hand.jokerController.transform.localPosition = new Vector3(0, 5, -1);
+            hand.jokerController.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 3, 1);
+            hands.handControllers.Add(hand);
+        }
+    }
+
+    static void Screens() {
+        var dialog = Manager<DialogController>();
+        dialog.gameObject.SetActive(false);
+        dialog.gameObject.AddComponent<PauseGameOnEnable>();
+        var generic = Manager<GenericDialogController>();
+        foreach (Transform part in generic.transform.Cast<Transform>().ToList())
+            if (part.gameObject != generic.root) part.SetParent(generic.root.transform, false);
+
+        var settings = Manager<SettingsController>();
+        Open(Button("SettingsButton", canvas), settings.gameObject);
+        Close(settings.gameObject);
+        Label(settings.saveButton, "SETTINGS_SAVE_BUTTON_DEFAULT");
+        Label(settings.resetButton, "SETTINGS_RESET_BUTTON_DEFAULT");
+        settings.wishlistButton.onClick.AddPersistentListener(LinkHelper.OpenWishlistPage);
+        Button("DiscordButton", settings.transform).onClick.AddPersistentListener(LinkHelper.OpenDiscordLink);
+        Button("YoutubeButton", settings.transform).onClick.AddPersistentListener(LinkHelper.OpenYoutubeLink);
+
+        var stats = Manager<StatsScreenController>();
+        stats.transform.SetParent(canvas, false);
+        stats.gameObject.SetActive(false);
+        Close(stats.gameObject);
+        var board = Manager<StatsObjectManager>().unlockedObject.AddComponent<UnityEventInteractable>();
+        Wire(board, 1);
+        board.onInteracted.AddPersistentListener(() => stats.gameObject.SetActive(true));
+
+        var globalTree = Tree(UpgradeType.Global, canvas);
+        Open(Manager<UpgradeContainerButton>().button, globalTree);
+        var button3D = Manager<UpgradeContainerButton3D>();
+        button3D.transform.SetParent(world, false);
+        var board3D = button3D.gameObject.AddComponent<UnityEventInteractable>();
+        Wire(board3D, 1);
+        board3D.onInteracted.AddPersistentListener(() => globalTree.SetActive(true));
+        Open(Button("RuneUpgradesButton", Manager<RuneUIController>().transform), Tree(UpgradeType.Rune, canvas));
+
+        var ascension = Manager<AscensionScreenController>();
+        ascension.transform.SetParent(canvas, false);
+        ascension.gameObject.SetActive(false);
+        Manager<AscensionManager>().ascensionScreen = ascension.gameObject;
+        var ascensionTree = Tree(UpgradeType.Ascension, ascension.transform);
+        ascensionTree.SetActive(true);
+        var finish = Button("FinishAscensionButton", ascension.transform);
+        finish.onClick.AddPersistentListener(() => ascension.gameObject.SetActive(false));
+        finish.onClick.AddPersistentListener(ascension.FinishAscension);
+        Button("AscendButton", Manager<AscendGoalController>().transform).onClick.AddPersistentListener(Manager<DialogManager>().ShowAscendDialog);
+
+        var viewer = Manager<DeckViewerController>();
+        foreach (Suit suit in Enum.GetValues(typeof(Suit)))
+            viewer.rows.Add(new DeckViewerRowInfo { container = Child("Row" + suit, viewer.transform), suits = new List<Suit> { suit } });
+        viewer.rows.Add(new DeckViewerRowInfo { container = Child("RowWildcard", viewer.transform), suits = new List<Suit>(), forWildcard = true });
+
+        var shop = Manager<JokerShopController>();
+        var slots = (IList)typeof(JokerShopController).GetField("jokerSlots", Fields).GetValue(shop);
+        for (int i = 0; i < JokerShopManager.GetJokerCountForLevel(Upgrades.Get(UpgradeKey.JokerShopMoreChoices).maxLevel(null)); i++)
+            slots.Add(Make(typeof(JokerControllerShopContainer), $"Slot{i + 1}", shop.transform, 1));
+        var quests = Manager<QuestUIController>();
+        for (int i = 0; i < QuestManager.GetQuestSlots(Upgrades.Get(UpgradeKey.QuestSlots).maxLevel(null)); i++)
+            quests.questRows.Add((QuestRowUIController)Make(typeof(QuestRowUIController), $"Quest{i + 1}", quests.transform, 1));
+    }
+
+    /// <summary>A screen, closed, with the upgrade tree of one container and a close button.</summary>
+    static GameObject Tree(UpgradeType type, Transform parent) {
+        var screen = Child(type + "Upgrades", parent).gameObject;
+        screen.SetActive(false);
+        var scroll = screen.AddComponent<ScrollRect>();
+        var tree = (UpgradeGraphRenderer)Make(typeof(UpgradeGraphRenderer), "tree", screen.transform, 1);
+        tree.upgradeType = type;
+        tree.nodeParent = tree.transform;
+        tree.scrollRect = scroll;
+        scroll.content = (RectTransform)tree.transform;
+        Close(screen);
+        return screen;
+    }
+
+    static MButton Button(string name, Transform parent) => (MButton)Make(typeof(MButton), name, parent, 1);
+
+    static void Open(Button button, GameObject screen) => button.onClick.AddPersistentListener(() => screen.SetActive(true));
+
+    static void Close(GameObject screen) => Button("CloseButton", screen.transform).onClick.AddPersistentListener(() => screen.SetActive(false));
+
+    static void Label(MButton button, string key) {
+        button.buttonText.gameObject.AddComponent<StaticTextLocalizer>().localizationKey = key;
+    }
+
+    /// <summary>The clickable world props, side by side above the hands, each with a collider the pointer's ray can hit.</summary>
+    static void Props() {
+        var props = world.GetComponentsInChildren<Interactable>(true);
+        props = props.Where(p => p.transform.parent.GetComponentInParent<Interactable>() == null).ToArray();
+        for (int i = 0; i < props.Length; i++) {
+            props[i].transform.position = new Vector3((i - props.Length / 2) * 5, 20, 0);
+            props[i].gameObject.AddComponent<BoxCollider>().size = new Vector3(3, 3, 3);
         }
     }
 }

@@ -16,6 +16,8 @@ namespace UnityEngine {
     public class AnimationCurve {
         Keyframe[] m_Keys;
 
+        public AnimationCurve() : this(Array.Empty<Keyframe>()) { }
+
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? Array.Empty<Keyframe>(); }
 
         public Keyframe[] keys { get => (Keyframe[])m_Keys.Clone(); set => m_Keys = value.OrderBy(k => k.time).ToArray(); }

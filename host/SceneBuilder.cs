@@ -56,13 +56,16 @@ public static class SceneBuilder {
             Dress(managers[type]);
         }
         managers[typeof(Camera)] = camera.GetComponent<Camera>();
+        // A developer's tool nothing turns on: left on, each pointer move would turn the fixed view.
+        camera.GetComponent<FreeFlyCamera>().enabled = false;
         foreach (var c in managers.Values.ToList()) Wire(c, 0);
         Specials();
         foreach (var root in roots) root.SetActive(true);
     }
 
     /// <summary>The game's concrete MonoBehaviours that are not parts of another: the scene's own objects. A part
-    /// is what a prefab or list field holds, and whatever a part holds.</summary>
+    /// is what a prefab or list field holds, and whatever a part holds. Managers (a static instance) come first,
+    /// so they are awake before the parts that call them on waking.</summary>
     static IEnumerable<Type> SceneTypes() {
         var all = game.GetTypes().Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters).ToList();
         var parts = new HashSet<Type>();
@@ -78,7 +81,7 @@ public static class SceneBuilder {
         }
         foreach (var t in all)
             parts.UnionWith(SerializedFields(t).GroupBy(f => f.FieldType).Where(g => g.Count() > 1 && all.Contains(g.Key)).Select(g => g.Key));
-        return all.Where(t => (!parts.Contains(t) || HasStaticInstance(t)) && !PlacedBySpecials.Contains(t)).OrderBy(t => t.Name);
+        return all.Where(t => (!parts.Contains(t) || HasStaticInstance(t)) && !PlacedBySpecials.Contains(t)).OrderBy(t => !HasStaticInstance(t)).ThenBy(t => t.Name);
     }
 
     /// <summary>Parts the scene holds in given places (texts with keys, the upgrade trees of their screens, the
@@ -163,7 +166,7 @@ public static class SceneBuilder {
         if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) {
             var so = ScriptableObject.CreateInstance(type);
             so.name = fieldName;
-            if (depth < 3) Wire(so, depth + 1);
+            Wire(so, Math.Min(depth + 1, 3)); // an asset is whole however deep its holder sits (none holds another asset)
             return so;
         }
         if (owner == null || depth > 3) return null;
@@ -234,8 +237,12 @@ public static class SceneBuilder {
             for (int c = 0; c < CardsPerHand; c++)
                 hand.cards.Add((CardController)Make(typeof(CardController), $"Card{c + 1}", hand.cardParent, 1));
             // The hand's expedition parts are the ones its expedition control drives.
-            foreach (var f in SerializedFields(typeof(ExpeditionButton)))
-                typeof(CardHandController).GetField(f.Name)?.SetValue(hand, f.GetValue(hand.expeditionButton));
+            foreach (var f in SerializedFields(typeof(ExpeditionButton))) {
+                var field = typeof(CardHandController).GetField(f.Name);
+                if (field?.GetValue(hand) is Component made) Object.Destroy(made.gameObject);
+                if (field?.GetValue(hand) is GameObject madeObject) Object.Destroy(madeObject);
+                field?.SetValue(hand, f.GetValue(hand.expeditionButton));
+            }
             hand.jokerController.transform.localPosition = new Vector3(0, 5, -1);
             hand.jokerController.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 3, 1);
             hands.handControllers.Add(hand);
@@ -258,6 +265,17 @@ public static class SceneBuilder {
         settings.wishlistButton.onClick.AddPersistentListener(LinkHelper.OpenWishlistPage);
         Button("DiscordButton", settings.transform).onClick.AddPersistentListener(LinkHelper.OpenDiscordLink);
         Button("YoutubeButton", settings.transform).onClick.AddPersistentListener(LinkHelper.OpenYoutubeLink);
+
+        // The HUD parts StaticUIManager reveals sit in its containers; the tooltip's texts in its root;
+        // floating texts and the buff row on the canvas they are placed on.
+        Manager<BuffRowController>().transform.SetParent(canvas, false);
+        var hud = Manager<StaticUIManager>();
+        Manager<RuneUIController>().transform.SetParent(hud.runesContainer.transform, false);
+        Manager<JesterHealthGoalController>().transform.SetParent(hud.jesterHpContainer.transform, false);
+        var tooltip = Manager<TooltipManager>();
+        tooltip.titleText.transform.SetParent(tooltip.tooltipRoot.transform, false);
+        tooltip.bodyText.transform.SetParent(tooltip.tooltipRoot.transform, false);
+        Manager<FloatingTextController>().transform.SetParent(canvas, false);
 
         var stats = Manager<StatsScreenController>();
         stats.transform.SetParent(canvas, false);
@@ -291,12 +309,24 @@ public static class SceneBuilder {
         foreach (Suit suit in Enum.GetValues(typeof(Suit)))
             viewer.rows.Add(new DeckViewerRowInfo { container = Child("Row" + suit, viewer.transform), suits = new List<Suit> { suit } });
         viewer.rows.Add(new DeckViewerRowInfo { container = Child("RowWildcard", viewer.transform), suits = new List<Suit>(), forWildcard = true });
+        // The explore chest, on the card picker, with its phases: four clicks turn its lid past
+        // maxRotationToTrigger, the last plays as it opens.
+        var chest = Manager<CardPickerChestController>();
+        chest.transform.SetParent(Manager<UI.CardPicker.CardPickerController>().transform, false);
+        for (int i = 0; i < 5; i++) {
+            var phase = new CardPickerChestVfxPhase();
+            Wire(phase, 1, chest.transform);
+            chest.vfxPhases.Add(phase);
+        }
 
         var shop = Manager<JokerShopController>();
         var slots = (IList)typeof(JokerShopController).GetField("jokerSlots", Fields).GetValue(shop);
         for (int i = 0; i < JokerShopManager.GetJokerCountForLevel(Upgrades.Get(UpgradeKey.JokerShopMoreChoices).maxLevel(null)); i++)
             slots.Add(Make(typeof(JokerControllerShopContainer), $"Slot{i + 1}", shop.transform, 1));
         var quests = Manager<QuestUIController>();
+        // The quest and achievement rows take clicks on a canvas of their own.
+        quests.gameObject.AddComponent<Canvas>();
+        Manager<AchievementUIController>().gameObject.AddComponent<Canvas>();
         for (int i = 0; i < QuestManager.GetQuestSlots(Upgrades.Get(UpgradeKey.QuestSlots).maxLevel(null)); i++)
             quests.questRows.Add((QuestRowUIController)Make(typeof(QuestRowUIController), $"Quest{i + 1}", quests.transform, 1));
     }
@@ -333,5 +363,6 @@ public static class SceneBuilder {
             props[i].transform.position = new Vector3((i - props.Length / 2) * 5, 20, 0);
             props[i].gameObject.AddComponent<BoxCollider>().size = new Vector3(3, 3, 3);
         }
+        Manager<HornController>().payoutObject.payoutObjectType = PayoutObjectType.Horn;
     }
 }

@@ -225,6 +225,9 @@ namespace UnityEngine {
             QuitRequested = false;
             PlayerPrefs.Reload();
             Input.ResetInputState();
+            Screen.SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
+            QualitySettings.SetQualityLevel(2);
+            Application.targetFrameRate = -1;
             UnityEngine.Localization.Settings.LocalizationSettings.Reload();
         }
 

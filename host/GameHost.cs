@@ -1,5 +1,5 @@
 // The start's engine part: builds the scene through SceneBuilder, runs the frame loop and carries out the
-// player's typed commands (wait, click, hover, drag, key, slide, show, quit), printing what the screen shows.
+// player's typed commands (wait, click, hover, drag, key, slide, scroll, show, quit), printing what the screen shows.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -53,6 +53,7 @@ public class GameHost {
             case "drag": Drag(Require(parts[1]), Require(parts[2])); break;
             case "key": Key(Enum.Parse<KeyCode>(parts[1], true)); break;
             case "slide": Slide(Require(parts[1]), float.Parse(parts[2], CultureInfo.InvariantCulture)); break;
+            case "scroll": Input.SetMouseScrollDelta(new Vector2(0, float.Parse(parts[1], CultureInfo.InvariantCulture))); Engine.Frame(); break;
             case "show": Show(parts.Length > 1 ? Require(parts[1]) : null); break;
             case "quit": Application.Quit(); break;
             default: output.WriteLine($"unknown command: {parts[0]}"); break;

@@ -63,17 +63,13 @@ public class WorldTests : GameTest {
         var camera = Camera.main.transform;
         float widest = camera.localPosition.z;
 
-        // The host has no scroll command: the wheel is turned through the input stand-in.
-        Input.SetMouseScrollDelta(new Vector2(0, 3));
-        Play("wait 0.1", "drag HornController LampController", "wait 1");
+        Play("scroll 3", "wait 0.1", "drag HornController LampController", "wait 1");
         Assert.Equal(widest + 6, camera.localPosition.z, 3);
         Assert.True(rig.position.x < -5);
 
-        Input.SetMouseScrollDelta(new Vector2(0, 100));
-        Play("wait 0.1");
+        Play("scroll 100", "wait 0.1");
         Assert.Equal(-8, camera.localPosition.z, 3);
-        Input.SetMouseScrollDelta(new Vector2(0, -100));
-        Play("wait 0.1");
+        Play("scroll -100", "wait 0.1");
         Assert.Equal(widest, camera.localPosition.z, 3);
         Assert.Equal(0, rig.position.x, 3);
     }

@@ -363,6 +363,16 @@ public static class SceneBuilder {
             props[i].transform.position = new Vector3((i - props.Length / 2) * 5, 20, 0);
             props[i].gameObject.AddComponent<BoxCollider>().size = new Vector3(3, 3, 3);
         }
-        Manager<HornController>().payoutObject.payoutObjectType = PayoutObjectType.Horn;
+        // A prop pays as the payout type its class is named for (GlobeController: Globe); a globe turns one rotator.
+        foreach (var prop in props) {
+            var payout = Enum.GetValues<PayoutObjectType>().LastOrDefault(t => t != PayoutObjectType.None && prop.GetType().Name.StartsWith(t.ToString()));
+            if (prop is GlobeController globe) {
+                var rotator = new RotatorController { maxRotationTrigger = 360 };
+                Wire(rotator, 1, globe.transform);
+                globe.rotators.Add(rotator);
+            }
+            foreach (var payoutObject in prop is GlobeController g ? g.rotators.Select(r => r.payoutObject) : SerializedFields(prop.GetType()).Select(f => f.GetValue(prop)).OfType<PayoutObject>())
+                payoutObject.payoutObjectType = payout;
+        }
     }
 }

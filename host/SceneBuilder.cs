@@ -85,8 +85,9 @@ public static class SceneBuilder {
     }
 
     /// <summary>Parts the scene holds in given places (texts with keys, the upgrade trees of their screens, the
-    /// pausing dialog) and what the code adds itself.</summary>
-    static readonly Type[] PlacedBySpecials = { typeof(StaticTextLocalizer), typeof(UpgradeGraphRenderer), typeof(PauseGameOnEnable), typeof(RunLambdaOnUpdate) };
+    /// pausing dialog, the paying props) and what the code adds itself.</summary>
+    static readonly Type[] PlacedBySpecials = { typeof(StaticTextLocalizer), typeof(UpgradeGraphRenderer), typeof(PauseGameOnEnable), typeof(RunLambdaOnUpdate),
+        typeof(GlobeController), typeof(CrystalBallGlobeController), typeof(HornController), typeof(SpringAnimatorInteractable), typeof(TriggerParticlesInteractable) };
 
     static bool IsPrefab(string fieldName) => fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
 
@@ -124,7 +125,7 @@ public static class SceneBuilder {
                 if (list.Count > 0 || depth > 3) continue;
                 if (IsAsset(et) && f.Name.EndsWith("s")) list.Add(Make(et, f.Name, owner, depth));
                 else if (et == typeof(Color)) list.Add(Color.white);
-                else if (typeof(Component).IsAssignableFrom(et) && et.Assembly != game && owner != null)
+                else if (typeof(Component).IsAssignableFrom(et) && et != typeof(Transform) && et.Assembly != game && owner != null)
                     for (int i = 0; i < 4; i++) list.Add(Make(et, f.Name + i, owner, depth));
                 else if (IsEntry(et) && SerializedFields(et).FirstOrDefault() is { FieldType.IsEnum: true } key)
                     foreach (var k in Enum.GetValues(key.FieldType)) {
@@ -355,24 +356,50 @@ public static class SceneBuilder {
         button.buttonText.gameObject.AddComponent<StaticTextLocalizer>().localizationKey = key;
     }
 
-    /// <summary>The clickable world props, side by side above the hands, each with a collider the pointer's ray can hit.</summary>
+    /// <summary>The props that pay, one per payout type: the class that plays it and the quest objective it counts for.</summary>
+    static readonly (PayoutObjectType payout, Type type, QuestObjectiveType quest)[] PayingProps = {
+        (PayoutObjectType.Globe, typeof(GlobeController), QuestObjectiveType.SpinGlobe),
+        (PayoutObjectType.Planetarium, typeof(GlobeController), QuestObjectiveType.SpinPlanetarium),
+        (PayoutObjectType.CrystalBall, typeof(CrystalBallGlobeController), QuestObjectiveType.SpinCrystalBall),
+        (PayoutObjectType.Horn, typeof(HornController), QuestObjectiveType.TriggerHorn),
+        (PayoutObjectType.Mask, typeof(SpringAnimatorInteractable), QuestObjectiveType.TriggerMask),
+        (PayoutObjectType.JackInABox, typeof(SpringAnimatorInteractable), QuestObjectiveType.TriggerJackInTheBox),
+        (PayoutObjectType.Birdhouse, typeof(SpringAnimatorInteractable), QuestObjectiveType.TriggerBirdhouse),
+        (PayoutObjectType.Monkey, typeof(SpringAnimatorInteractable), QuestObjectiveType.TriggerMonkey),
+        (PayoutObjectType.Darts, typeof(TriggerParticlesInteractable), QuestObjectiveType.TriggerDarts),
+        (PayoutObjectType.Confetti, typeof(TriggerParticlesInteractable), QuestObjectiveType.TriggerConfetti),
+    };
+
+    /// <summary>The clickable world props, side by side above the hands, each with a collider the pointer's ray can
+    /// hit. A globe turns one rotator a full turn per trigger; a spring-animated prop plays one animator from its rest
+    /// frame to a frame that pays.</summary>
     static void Props() {
+        foreach (var (payout, type, quest) in PayingProps) {
+            var prop = (Interactable)Make(type, payout.ToString(), world, 0);
+            object payer = prop;
+            if (prop is GlobeController globe) {
+                globe.rotators.Add(new RotatorController { maxRotationTrigger = 360 });
+                Wire(payer = globe.rotators[0], 1, globe.transform);
+            }
+            if (prop is SpringAnimatorInteractable springs) {
+                var animator = (SpringAnimator)Make(typeof(SpringAnimator), "springAnimator", prop.transform, 1);
+                foreach (var pays in new[] { false, true }) {
+                    animator.frames.Add(new SpringAnimatorFrame { triggerPayout = pays });
+                    Wire(animator.frames[^1], 2, animator.transform);
+                }
+                springs.springAnimators.Add(animator);
+                payer = animator;
+            }
+            foreach (var f in SerializedFields(payer.GetType())) {
+                if (f.GetValue(payer) is PayoutObject payoutObject) payoutObject.payoutObjectType = payout;
+                if (f.FieldType == typeof(QuestObjectiveType)) f.SetValue(payer, quest);
+            }
+        }
         var props = world.GetComponentsInChildren<Interactable>(true);
         props = props.Where(p => p.transform.parent.GetComponentInParent<Interactable>() == null).ToArray();
         for (int i = 0; i < props.Length; i++) {
             props[i].transform.position = new Vector3((i - props.Length / 2) * 5, 20, 0);
             props[i].gameObject.AddComponent<BoxCollider>().size = new Vector3(3, 3, 3);
-        }
-        // A prop pays as the payout type its class is named for (GlobeController: Globe); a globe turns one rotator.
-        foreach (var prop in props) {
-            var payout = Enum.GetValues<PayoutObjectType>().LastOrDefault(t => t != PayoutObjectType.None && prop.GetType().Name.StartsWith(t.ToString()));
-            if (prop is GlobeController globe) {
-                var rotator = new RotatorController { maxRotationTrigger = 360 };
-                Wire(rotator, 1, globe.transform);
-                globe.rotators.Add(rotator);
-            }
-            foreach (var payoutObject in prop is GlobeController g ? g.rotators.Select(r => r.payoutObject) : SerializedFields(prop.GetType()).Select(f => f.GetValue(prop)).OfType<PayoutObject>())
-                payoutObject.payoutObjectType = payout;
         }
     }
 }

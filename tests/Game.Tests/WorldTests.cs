@@ -46,7 +46,7 @@ public class WorldTests : GameTest {
         ds.seenDialogs.Add(CharacterDialogKey.JokerIntro);
         ds.ascensionUpgrades.AddUpgrade(UpgradeKey.ObjectPayoutUnlock, 1);
 
-        Play("click HornController", "wait 8");
+        Play("click Horn", "wait 8");
         Assert.Equal((BigDecimal)1000, Currency(CurrencyType.Coins));
 
         ds.globalUpgrades.AddUpgrade(UpgradeKey.ObjectAutoSpeed, 1);
@@ -63,9 +63,10 @@ public class WorldTests : GameTest {
         var camera = Camera.main.transform;
         float widest = camera.localPosition.z;
 
-        Play("scroll 3", "wait 0.1", "drag HornController LampController", "wait 1");
+        Play("scroll 3", "wait 0.1", "drag Horn LampController", "wait 1");
         Assert.Equal(widest + 6, camera.localPosition.z, 3);
-        Assert.True(rig.position.x < -5);
+        float dragged = GameObject.Find("LampController").transform.position.x - GameObject.Find("Horn").transform.position.x;
+        Assert.True(rig.position.x * dragged < 0 && Mathf.Abs(rig.position.x) > 5);
 
         Play("scroll 100", "wait 0.1");
         Assert.Equal(-8, camera.localPosition.z, 3);

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -43,7 +44,8 @@ public class GameHost {
 
     /// <summary>Carries out one command line; returns false once the game has quit.</summary>
     public bool Execute(string line) {
-        var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        // A name with spaces is written in quotes: click "Main Camera".
+        var parts = Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
         if (parts.Length == 0) return !Engine.QuitRequested;
         try {
             switch (parts[0]) {

@@ -110,7 +110,7 @@ public class GameHost {
 
     static void Slide(GameObject go, float value) {
         var slider = go.GetComponentInChildren<Slider>() ?? throw new ArgumentException($"{go.name} has no slider");
-        EventSystem.PointAt(go);
+        EventSystem.PointAt(slider.gameObject);
         Press(true);
         slider.value = value;
         Press(false);

@@ -65,7 +65,8 @@ public static class SceneBuilder {
 
     /// <summary>The game's concrete MonoBehaviours that are not parts of another: the scene's own objects. A part
     /// is what a prefab or list field holds, and whatever a part holds. Managers (a static instance) come first,
-    /// so they are awake before the parts that call them on waking.</summary>
+    /// so they are awake before the parts that call them on waking; the save loads last, once every part
+    /// listens for the change its loading announces.</summary>
     static IEnumerable<Type> SceneTypes() {
         var all = game.GetTypes().Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters).ToList();
         var parts = new HashSet<Type>();
@@ -81,7 +82,7 @@ public static class SceneBuilder {
         }
         foreach (var t in all)
             parts.UnionWith(SerializedFields(t).GroupBy(f => f.FieldType).Where(g => g.Count() > 1 && all.Contains(g.Key)).Select(g => g.Key));
-        return all.Where(t => (!parts.Contains(t) || HasStaticInstance(t)) && !PlacedBySpecials.Contains(t)).OrderBy(t => !HasStaticInstance(t)).ThenBy(t => t.Name);
+        return all.Where(t => (!parts.Contains(t) || HasStaticInstance(t)) && !PlacedBySpecials.Contains(t)).OrderBy(t => t == typeof(AutoSaveManager) ? 2 : HasStaticInstance(t) ? 0 : 1).ThenBy(t => t.Name);
     }
 
     /// <summary>Parts the scene holds in given places (texts with keys, the upgrade trees of their screens, the
@@ -258,7 +259,13 @@ public static class SceneBuilder {
         foreach (Transform part in generic.transform.Cast<Transform>().ToList())
             if (part.gameObject != generic.root) part.SetParent(generic.root.transform, false);
 
+        // A control's options and a dialog's buttons sit inside what shows and hides them.
+        foreach (var expedition in Object.FindObjectsOfType<ExpeditionButton>(true))
+            foreach (var option in new[] { expedition.exploreExpeditionButton, expedition.destroyExpeditionButton, expedition.mergeExpeditionButton, expedition.upgradeExpeditionButton })
+                option.transform.SetParent(expedition.expeditionOptions.transform, false);
         var settings = Manager<SettingsController>();
+        settings.restartNowButton.transform.SetParent(settings.restartDialog.transform, false);
+        settings.restartLaterButton.transform.SetParent(settings.restartDialog.transform, false);
         Open(Button("SettingsButton", canvas), settings.gameObject);
         Close(settings.gameObject);
         Label(settings.saveButton, "SETTINGS_SAVE_BUTTON_DEFAULT");

@@ -84,11 +84,13 @@ namespace UnityEngine.SceneManagement {
             sceneBuilder?.Invoke(sceneName);
         }
 
+        /// <summary>Loads the scene at the end of this frame; code awaiting it resumes once the new objects are
+        /// awake, before they start.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName) {
             var op = new AsyncOperation();
             Engine.EndOfFrame(() => {
                 LoadScene(sceneName);
-                Engine.NextFrame(op.Finish);
+                op.Finish();
             });
             return op;
         }

@@ -62,7 +62,7 @@ public class JokerExpeditionTests : GameTest {
         var before = ds.hands.Select(h => h.deck.Count).ToList();
 
         for (int i = 0; i < 4; i++)
-            Play($"click Hand{i + 1}/expeditionButton/button", $"click Hand{i + 1}/expeditionButton/{types[i].ToString().ToLower()}ExpeditionButton");
+            Play($"click Hand{i + 1}/expeditionButton/button", $"click Hand{i + 1}/expeditionButton/expeditionOptions/{types[i].ToString().ToLower()}ExpeditionButton");
         Assert.Equal((BigDecimal)0, Coins);
         Assert.Equal((BigDecimal)0, CurrencyManager.Get().GetValue(CurrencyType.Runes));
         var claim = "expeditionButton/button/buttonText: " + LocalizationHelper.GetLocalizedString("EXPEDITION_BUTTON_CLAIM");

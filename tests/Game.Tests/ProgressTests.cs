@@ -118,6 +118,9 @@ public class ProgressTests : GameTest {
         Assert.Equal((BigDecimal)0, Coins);
         Play(ButtonOf(tree, UpgradeKey.UnlockGlobalExpeditions), ButtonOf(tree, UpgradeKey.StartWithMoney));
         Assert.Equal((BigDecimal)23, CurrencyManager.Get().GetValue(CurrencyType.PokerChips));
+        Restart();
+        Play("wait 1");
+        Assert.NotNull(GameHost.Find("FinishAscensionButton"));
 
         var shown = Play("click FinishAscensionButton", "show GenericDialogController");
         Assert.Contains("titleText: " + Text("ARE_YOU_SURE"), shown);

@@ -58,7 +58,7 @@ public class UpgradeTests : GameTest {
     [Fact]
     public void ResetInTheSettingsStartsAfreshUnlessASecondClickCancelsIt() {
         GiveCoins(500);
-        Play("click SettingsButton", "click resetButton", "click resetButton", "wait 4");
+        Play("click SettingsButton", "click saveButton", "click resetButton", "click resetButton", "wait 4");
         Assert.Equal((BigDecimal)500, Coins);
 
         var before = GlobalDataStore.ds;
@@ -66,6 +66,7 @@ public class UpgradeTests : GameTest {
         Assert.NotSame(before, GlobalDataStore.ds);
         Assert.Equal((BigDecimal)0, Coins);
         Assert.Contains("CurrencyController/currencyText: 0\u00A0<sprite", shown);
+        Assert.Contains("DialogController/dialogText", shown);
     }
 
     [Fact]

@@ -280,6 +280,8 @@ public static class SceneBuilder {
         var hud = Manager<StaticUIManager>();
         Manager<RuneUIController>().transform.SetParent(hud.runesContainer.transform, false);
         Manager<JesterHealthGoalController>().transform.SetParent(hud.jesterHpContainer.transform, false);
+        Manager<AscendGoalController>().transform.SetParent(hud.chipContainer.transform, false);
+        Manager<GameTimer>().transform.SetParent(hud.timerContainer.transform, false);
         var tooltip = Manager<TooltipManager>();
         tooltip.titleText.transform.SetParent(tooltip.tooltipRoot.transform, false);
         tooltip.bodyText.transform.SetParent(tooltip.tooltipRoot.transform, false);

@@ -12,9 +12,8 @@ public class ProgressTests : GameTest {
 
     static void SkipIntro() => GlobalDataStore.ds.seenDialogs.Add(CharacterDialogKey.JokerIntro);
 
-    /// <summary>Earns the coins an ascension pays the chips for; the first goal's dialog counts as seen.</summary>
+    /// <summary>Earns the coins an ascension pays the chips for.</summary>
     static void EarnChips(int chips) {
-        GlobalDataStore.ds.seenDialogs.Add(CharacterDialogKey.FirstGoal);
         CurrencyManager.Get().AddCurrency(AscensionManager.GetRequiredMoneyForNumChips(chips));
     }
 
@@ -29,6 +28,7 @@ public class ProgressTests : GameTest {
         Play("click primaryButton", "wait 1");
         Assert.Contains(CharacterDialogKey.JokerIntro, GlobalDataStore.ds.seenDialogs);
         Assert.Null(GameHost.Find("DialogController"));
+        GlobalDataStore.ds.seenDialogs.Add(CharacterDialogKey.FirstGoal);
         Restart();
         GlobalDataStore.SetDataStore(new DataStore());
         Play("wait 1");
@@ -111,6 +111,7 @@ public class ProgressTests : GameTest {
     [Fact]
     public void AnAscensionBuysUpgradesAndFinishesWithThem() {
         SkipIntro();
+        GlobalDataStore.ds.seenDialogs.Add(CharacterDialogKey.FirstGoal);
         Play();
         EarnChips(30);
         var tree = Play("click AscendButton", "wait 8", "click primaryButton", "wait 1", "show AscensionScreenController");

@@ -241,8 +241,9 @@ public static class SceneBuilder {
             // The hand's expedition parts are the ones its expedition control drives.
             foreach (var f in SerializedFields(typeof(ExpeditionButton))) {
                 var field = typeof(CardHandController).GetField(f.Name);
-                if (field?.GetValue(hand) is Component made) Object.Destroy(made.gameObject);
-                if (field?.GetValue(hand) is GameObject madeObject) Object.Destroy(madeObject);
+                var made = field?.GetValue(hand);
+                if (made is Component part) Object.Destroy(part.gameObject);
+                if (made is GameObject partObject) Object.Destroy(partObject);
                 field?.SetValue(hand, f.GetValue(hand.expeditionButton));
             }
             hand.jokerController.transform.localPosition = new Vector3(0, 5, -1);
@@ -291,17 +292,13 @@ public static class SceneBuilder {
         stats.transform.SetParent(canvas, false);
         stats.gameObject.SetActive(false);
         Close(stats.gameObject);
-        var board = Manager<StatsObjectManager>().unlockedObject.AddComponent<UnityEventInteractable>();
-        Wire(board, 1);
-        board.onInteracted.AddPersistentListener(() => stats.gameObject.SetActive(true));
+        Open(Manager<StatsObjectManager>().unlockedObject, stats.gameObject);
 
         var globalTree = Tree(UpgradeType.Global, canvas);
         Open(Manager<UpgradeContainerButton>().button, globalTree);
-        var button3D = Manager<UpgradeContainerButton3D>();
-        button3D.transform.SetParent(world, false);
-        var board3D = button3D.gameObject.AddComponent<UnityEventInteractable>();
-        Wire(board3D, 1);
-        board3D.onInteracted.AddPersistentListener(() => globalTree.SetActive(true));
+        var board3D = Manager<UpgradeContainerButton3D>();
+        board3D.transform.SetParent(world, false);
+        Open(board3D.gameObject, globalTree);
         Open(Button("RuneUpgradesButton", Manager<RuneUIController>().transform), Tree(UpgradeType.Rune, canvas));
 
         var ascension = Manager<AscensionScreenController>();
@@ -358,6 +355,13 @@ public static class SceneBuilder {
     static MButton Button(string name, Transform parent) => (MButton)Make(typeof(MButton), name, parent, 1);
 
     static void Open(Button button, GameObject screen) => button.onClick.AddPersistentListener(() => screen.SetActive(true));
+
+    /// <summary>A world object that opens the screen when clicked.</summary>
+    static void Open(GameObject board, GameObject screen) {
+        var interactable = board.AddComponent<UnityEventInteractable>();
+        Wire(interactable, 1);
+        interactable.onInteracted.AddPersistentListener(() => screen.SetActive(true));
+    }
 
     static void Close(GameObject screen) => Button("CloseButton", screen.transform).onClick.AddPersistentListener(() => screen.SetActive(false));
 

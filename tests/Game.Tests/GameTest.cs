@@ -1,3 +1,4 @@
+using BigDecimal = ExtendedNumerics.BigDecimal;
 using System;
 using System.IO;
 using UnityEngine;
@@ -18,6 +19,9 @@ public abstract class GameTest : IDisposable {
         Engine.Reset();
         GlobalDataStore.SetDataStore(new DataStore());
     }
+
+    /// <summary>The coins in the wallet.</summary>
+    protected static BigDecimal Coins => CurrencyManager.Get().GetValue(CurrencyType.Coins);
 
     /// <summary>Starts the game through the host on its first call, as the start command does, then carries out
     /// the commands; returns what they printed.</summary>

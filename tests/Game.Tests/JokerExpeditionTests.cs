@@ -8,7 +8,6 @@ using Xunit;
 public class JokerExpeditionTests : GameTest {
     public JokerExpeditionTests() => GlobalDataStore.ds.seenDialogs.Add(CharacterDialogKey.JokerIntro);
 
-    static BigDecimal Coins => CurrencyManager.Get().GetValue(CurrencyType.Coins);
 
     static void AddHands(int count) {
         for (int i = 0; i < count; i++)

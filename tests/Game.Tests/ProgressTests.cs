@@ -8,7 +8,6 @@ using Xunit;
 public class ProgressTests : GameTest {
     static string Text(string key) => LocalizationHelper.GetLocalizedString(key);
 
-    static BigDecimal Coins => CurrencyManager.Get().GetValue(CurrencyType.Coins);
 
     static void SkipIntro() => GlobalDataStore.ds.seenDialogs.Add(CharacterDialogKey.JokerIntro);
 

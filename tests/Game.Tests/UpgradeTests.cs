@@ -7,7 +7,6 @@ using Xunit;
 public class UpgradeTests : GameTest {
     public UpgradeTests() => GlobalDataStore.ds.seenDialogs.Add(CharacterDialogKey.JokerIntro);
 
-    static BigDecimal Coins => CurrencyManager.Get().GetValue(CurrencyType.Coins);
 
     static void GiveCoins(BigDecimal amount) => CurrencyManager.Get().AddCurrency(amount, CurrencyType.Coins);
 

@@ -70,9 +70,9 @@ public class GameHost {
 
     static GameObject Require(string name) => Find(name) ?? throw new ArgumentException($"no active object {name}");
 
-    /// <summary>UI objects are pointed at directly; a world object through its collider's centre.</summary>
+    /// <summary>UI objects are pointed at directly; a world object through its own collider's centre.</summary>
     static GameObject Point(GameObject go) {
-        var collider = go.GetComponentInChildren<BoxCollider>();
+        var collider = go.GetComponent<BoxCollider>();
         if (collider == null) return go;
         EventSystem.pointerTarget = null;
         Input.SetMousePosition(Camera.main.WorldToScreenPoint(collider.transform.TransformPoint(collider.center)));

@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -59,6 +60,12 @@ public static class SceneBuilder {
         // A developer's tool nothing turns on: left on, each pointer move would turn the fixed view.
         camera.GetComponent<FreeFlyCamera>().enabled = false;
         foreach (var c in managers.Values.ToList()) Wire(c, 0);
+        // Game time starts before the rest, as the scene's script execution order has it, so the pause of a
+        // dialog that opens on starting holds.
+        var time = Manager<GameTimeManager>().gameObject;
+        time.SetActive(false);
+        time.transform.SetParent(null, false);
+        roots.Insert(0, time);
         Specials();
         foreach (var root in roots) root.SetActive(true);
     }
@@ -169,6 +176,7 @@ public static class SceneBuilder {
             var so = ScriptableObject.CreateInstance(type);
             so.name = fieldName;
             Wire(so, Math.Min(depth + 1, 3)); // an asset is whole however deep its holder sits (none holds another asset)
+            Keys(so);
             return so;
         }
         if (owner == null || depth > 3) return null;
@@ -184,6 +192,17 @@ public static class SceneBuilder {
         Dress(c);
         if (concrete.Assembly == game) Wire(c, depth + 1);
         return c;
+    }
+
+    /// <summary>The string table's keys an asset gives each enum value: BUFF_CRUSHING_WOUND_NAME, CARD_POWER_TYPE_MELEE.</summary>
+    static void Keys(ScriptableObject asset) {
+        foreach (var info in (asset as BuffData)?.buffInfos ?? new()) {
+            var key = "BUFF_" + Regex.Replace(info.buffType.ToString(), "(?<=.)(?=[A-Z])", "_").ToUpperInvariant();
+            info.nameLocalizationKey = key + "_NAME";
+            info.descriptionLocalizationKey = key + "_DESCRIPTION";
+        }
+        foreach (var power in (asset as CardData)?.cardPowerTypeSprites ?? new())
+            if (power.cardPowerType != CardPowerType.None) power.localizationKey = "CARD_POWER_TYPE_" + power.cardPowerType.ToString().ToUpperInvariant();
     }
 
     /// <summary>Blank placeholders a component of the engine needs to work: a material, a clip.</summary>
@@ -327,6 +346,9 @@ public static class SceneBuilder {
         }
 
         var shop = Manager<JokerShopController>();
+        Gate<JokerObjectManager>(canvas, shop);
+        Gate<AchievementObjectManager>(world, Manager<AchievementUIController>(), Manager<AchievementTrophyController>());
+        Gate<BeatGameObjectManager>(world, Manager<JokerPlushieManager>());
         var slots = (IList)typeof(JokerShopController).GetField("jokerSlots", Fields).GetValue(shop);
         for (int i = 0; i < JokerShopManager.GetJokerCountForLevel(Upgrades.Get(UpgradeKey.JokerShopMoreChoices).maxLevel(null)); i++)
             slots.Add(Make(typeof(JokerControllerShopContainer), $"Slot{i + 1}", shop.transform, 1));
@@ -350,6 +372,13 @@ public static class SceneBuilder {
         scroll.content = (RectTransform)tree.transform;
         Close(screen);
         return screen;
+    }
+
+    /// <summary>What a gate's unlock names sits under its unlocked object, which shows it only once the gate opens.</summary>
+    static void Gate<T>(Transform place, params Component[] parts) where T : GatedObjectManager {
+        var gate = Manager<T>();
+        gate.transform.SetParent(place, false);
+        foreach (var part in parts) part.transform.SetParent(gate.unlockedObject.transform, false);
     }
 
     static MButton Button(string name, Transform parent) => (MButton)Make(typeof(MButton), name, parent, 1);
@@ -403,6 +432,11 @@ public static class SceneBuilder {
                 springs.springAnimators.Add(animator);
                 payer = animator;
             }
+            // Each tap plays its effects once; the next pays once they have ended.
+            foreach (var particles in (prop as TriggerParticlesInteractable)?.particles ?? new()) {
+                var main = particles.main;
+                main.loop = false;
+            }
             foreach (var f in SerializedFields(payer.GetType())) {
                 if (f.GetValue(payer) is PayoutObject payoutObject) payoutObject.payoutObjectType = payout;
                 if (f.FieldType == typeof(QuestObjectiveType)) f.SetValue(payer, quest);
@@ -413,6 +447,14 @@ public static class SceneBuilder {
         for (int i = 0; i < props.Length; i++) {
             props[i].transform.position = new Vector3((i - props.Length / 2) * 5, 20, 0);
             props[i].gameObject.AddComponent<BoxCollider>().size = new Vector3(3, 3, 3);
+            // A board's own size at rest, a little larger under the pointer, a little smaller while pressed.
+            if (props[i] is UnityEventInteractable board) {
+                board.defaultScale = board.transform.localScale.x;
+                board.hoverScale = board.defaultScale * 1.1f;
+                board.clickScale = board.defaultScale * 0.9f;
+            }
         }
+        // Focusing brings the camera to a zoom level within CameraMover's range (its widest view to maxZoomZ).
+        Manager<ObjectZoomHelper>().zoomLevel = -20;
     }
 }

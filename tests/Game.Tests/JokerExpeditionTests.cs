@@ -15,7 +15,7 @@ public class JokerExpeditionTests : GameTest {
     }
 
     /// <summary>The refresh button rolls a new shop; a slot's click buys its joker onto the first hand without one;
-    /// a hand's joker dragged onto another's swaps them; a click on one sells it through the dialog.</summary>
+    /// a hand's joker dragged onto another's swaps them; a click on one sells it through the dialog, and one on a hand that holds one flips it.</summary>
     [Fact]
     public void TheRefreshedShopSellsJokersThatSwapByDragAndSellBack() {
         var ds = GlobalDataStore.ds;
@@ -42,6 +42,8 @@ public class JokerExpeditionTests : GameTest {
         Assert.Equal(JokerType.None, ds.hands[0].joker.jokerType);
         Assert.Equal(shop.GetJokerSellPrice().value, Coins);
         Assert.Null(GameHost.Find("Hand1/jokerController"));
+        Play("click Hand2", "wait 5");
+        Assert.True(Coins > shop.GetJokerSellPrice().value);
         Assert.Empty(Engine.Exceptions);
     }
 

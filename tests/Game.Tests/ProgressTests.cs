@@ -24,6 +24,7 @@ public class ProgressTests : GameTest {
         Assert.Contains("dialogText: " + Text("CHAR_DIALOG_JOKER_INTRO_1_TEXT"), Play("wait 4", "show DialogController"));
         for (int line = 2; line <= 6; line++)
             Assert.Contains("dialogText: " + Text($"CHAR_DIALOG_JOKER_INTRO_{line}_TEXT"), Play("click primaryButton", "wait 4", "show DialogController"));
+        Assert.Equal(0, GlobalDataStore.ds.elapsedGameTime, 1); // the intro has paused game time since its first frame
         Play("click primaryButton", "wait 1");
         Assert.Contains(CharacterDialogKey.JokerIntro, GlobalDataStore.ds.seenDialogs);
         Assert.Null(GameHost.Find("DialogController"));
@@ -116,8 +117,10 @@ public class ProgressTests : GameTest {
         var tree = Play("click AscendButton", "wait 8", "click primaryButton", "wait 1", "show AscensionScreenController");
         Assert.True(AscensionManager.IsAscending());
         Assert.Equal((BigDecimal)0, Coins);
-        Play(ButtonOf(tree, UpgradeKey.UnlockGlobalExpeditions), ButtonOf(tree, UpgradeKey.StartWithMoney));
-        Assert.Equal((BigDecimal)23, CurrencyManager.Get().GetValue(CurrencyType.PokerChips));
+        Assert.Null(GameHost.Find("AchievementUIController"));
+        Play(ButtonOf(tree, UpgradeKey.UnlockGlobalExpeditions), ButtonOf(tree, UpgradeKey.StartWithMoney), ButtonOf(tree, UpgradeKey.UnlockAchievements));
+        Assert.Equal((BigDecimal)17, CurrencyManager.Get().GetValue(CurrencyType.PokerChips));
+        Assert.NotNull(GameHost.Find("AchievementUIController"));
         Restart();
         Play("wait 1");
         Assert.NotNull(GameHost.Find("FinishAscensionButton"));

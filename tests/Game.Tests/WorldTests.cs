@@ -37,6 +37,7 @@ public class WorldTests : GameTest {
         Assert.Equal((BigDecimal)1000, ds.jokerDamageTaken);
         Assert.Contains("JesterHealthGoalController/text: 999.9M / 1B", shown);
         Assert.Contains("CrushingWound Buff/stackCountText: 1", shown);
+        Assert.Contains("tooltipRoot/titleText: Crushing Wound", Play("hover \"CrushingWound Buff\"", "show TooltipManager"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -97,5 +98,7 @@ public class WorldTests : GameTest {
 
         Play("click StatsScreenController/CloseButton");
         Assert.Null(GameHost.Find("StatsScreenController"));
+        Play("wait 1", "click StatsObjectManager/unlockedObject", "click StatsScreenController/CloseButton", "wait 1", "click StatsObjectManager/unlockedObject");
+        Assert.NotNull(GameHost.Find("StatsScreenController"));
     }
 }

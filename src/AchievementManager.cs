@@ -173,7 +173,7 @@ public static class AchievementManager
 
     private static CurrencyAndValue GetRewardForTier(int tier)
     {
-        BigDecimal value = GetBaseReward() * BigDecimal.Pow(REWARD_MULTIPLIER, tier);
+        BigDecimal value = GetBaseReward() * BigDecimal.Pow(REWARD_MULTIPLIER, tier - 1);
         return new CurrencyAndValue { value = value, currencyType = CurrencyType.Coins };
     }
 

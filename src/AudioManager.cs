@@ -133,6 +133,9 @@ public class AudioManager : MonoBehaviour
             pitch = pitch
         };
 
+        // A loop with no duration plays on until its caller stops it.
+        if (config.loop && config.duration == -1) return audioSource;
+
         // Stop the clip after a certain time if it exists in memory already and duration was not provided via config
         if(config.duration == -1 && audioSource.audioSource.clip != null && audioSource.audioSource.clip.loadState == AudioDataLoadState.Loaded){
             // This writes into the shared config, so later plays with the same config reuse this

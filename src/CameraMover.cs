@@ -53,6 +53,7 @@ public class CameraMover : MonoBehaviour
 
     public void SetZoomLevel(float zoomLevel)
     {
+        if (isLocked) return;
         var clampedDesiredZoom = Mathf.Min(maxZoomZ, zoomLevel);
         ClampViewportToBounds(transform.position, clampedDesiredZoom);
     }
@@ -81,6 +82,8 @@ public class CameraMover : MonoBehaviour
     public void Unlock()
     {
         isLocked = false;
+        // A drag whose button was released while locked ends here.
+        isDragging = isDragging && Input.GetMouseButton(0);
         cam.transform.SetPositionAndRotation(camPosBefore, camRotBefore);
     }
 

@@ -305,7 +305,7 @@ public class CardPickerChestController : MonoBehaviour, IPointerClickHandler, IP
     private async void DoOpenAnims()
     {
         int numClicks = GetNumClicksToRun();
-        for (int i = 0; i < numClicks; i++)
+        for (int i = 0; i < numClicks && phaseIndex < vfxPhases.Count - 1; i++)
         {
             if (vfxPhases.Count > phaseIndex)
             {

@@ -49,7 +49,7 @@ public class DynamicScrollRect<T, TPrefab> : MonoBehaviour, IScrollHandler, IIni
             contentHeight += GetHeight(datum);
         }
         contentHeight += this.GetCellSpacing() * (data.Count - 1);
-        MakeForScrollHeight(scrollHeight);
+        ScrollTo(scrollHeight);
     }
 
     public void OnScroll(PointerEventData eventData) {

@@ -46,7 +46,7 @@ public class EnvironmentInteractionHandler : MonoBehaviour
             currentHoveredInteractable = null;
         }
 
-        if (interactable != null && interactable != currentHoveredInteractable)
+        if (interactable != null && interactable != currentHoveredInteractable && !InputManager.IsMouseOverUI())
         {
             interactable.OnHoverEnter();
             currentHoveredInteractable = interactable;

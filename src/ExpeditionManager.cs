@@ -230,6 +230,7 @@ public static class ExpeditionManager {
 		highestValue += valueIncrease;
 		var maxFromUnlocks = GetMaxPossibleValueFromUnlocks();
 		highestValue = Mathf.Min(highestValue, (int)maxFromUnlocks);
+		highestValue = Mathf.Max(highestValue, rangeSize - 1);
 
 		var newValues = new List<Value>(rangeSize);
 		for (var i = highestValue - (rangeSize - 1); i <= highestValue; i++) {
@@ -517,7 +518,7 @@ public static class ExpeditionManager {
 
 	private static List<Value> RollValue() {
 		var rangeSize = RollRangeSize();
-		var start = RollStartPoint(Mathf.Max((int)GetMaxValue(), rangeSize), rangeSize);
+		var start = RollStartPoint(Mathf.Max((int)GetMaxValue() + 1, rangeSize), rangeSize);
 
 		var values = new List<Value>();
 		for (var i = start; i < start + rangeSize; i++) {
@@ -560,7 +561,7 @@ public static class ExpeditionManager {
 	}
 
 	private static int RollStartPoint(int maxValue, int rangeSize) {
-		return UnityEngine.Random.Range(0, maxValue - rangeSize);
+		return UnityEngine.Random.Range(0, maxValue - rangeSize + 1);
 	}
 
 	private static Dictionary<int, float> GetValueRangeSizeWeights() {

@@ -68,14 +68,12 @@ public class FreeFlyCamera : MonoBehaviour
                 Vector3.Dot(transform.forward, WORLD_UP));
 
 
-        // Project forward onto the plane orthogonal to WORLD_UP to isolate yaw
-        Vector3 fProj = Vector3.ProjectOnPlane(f, WORLD_UP).normalized;
+        // Yaw turns local X around WORLD_UP, so it is the signed angle from world X to the
+        // current right; yawDeg = 0 with pitch 0 means facing world +Z (-WORLD_UP)
+        _targetYaw = Vector3.SignedAngle(Vector3.right, transform.right, WORLD_UP);
 
-        // Convert to degrees with sign so yawDeg = 0 means facing world +Z
-        _targetYaw = Mathf.Atan2(fProj.x, fProj.z) * Mathf.Rad2Deg;
-
-        // Pitch: signed angle from the horizontal (yawProj) to the current forward, around object's local X
-        float signedPitchDeg = Vector3.SignedAngle(fProj, f, transform.right);
+        // Pitch: signed angle from -WORLD_UP, where pitch 0 faces, to the current forward, around object's local X
+        float signedPitchDeg = Vector3.SignedAngle(-WORLD_UP, f, transform.right);
         _targetPitch = signedPitchDeg;
 
         // Current angles match the targets so enabling does not swing the view from stale angles.

@@ -101,10 +101,9 @@ public class GenericDialogController : MonoBehaviour
 
         primaryButton.onClick.AddListener(() =>
         {
-            // The callback runs before hiding, so a Show made inside it is hidden again when it
-            // returns.
-            config.onPrimaryButtonPressed?.Invoke();
+            // Hidden before the callback runs, so a Show made inside it stays shown.
             HideInternal();
+            config.onPrimaryButtonPressed?.Invoke();
         });
     }
 
@@ -126,8 +125,8 @@ public class GenericDialogController : MonoBehaviour
 
         secondaryButton.onClick.AddListener(() =>
         {
-            config.onSecondaryButtonPressed?.Invoke();
             HideInternal();
+            config.onSecondaryButtonPressed?.Invoke();
         });
     }
 

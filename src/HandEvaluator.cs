@@ -652,7 +652,7 @@ public class HandEvaluator
                     involvedCards = set.Take(5).ToHashSet()
                 }, dataStoreHand);
             }
-            if(extraHandTypesToCheck != null && extraHandTypesToCheck.Contains(HandType.Flush4) && set.Count >= 4)
+            if(extraHandTypesToCheck != null && extraHandTypesToCheck.Contains(HandType.Flush4) && set.Count >= 4 && !cardsBySuit.Values.Any(s => s.Count >= 5))
             {
                 return FinalizeEvaluationResult(new EvaluationResult
                 {
@@ -660,7 +660,7 @@ public class HandEvaluator
                     involvedCards = set.Take(4).ToHashSet()
                 }, dataStoreHand);
             }
-            if(extraHandTypesToCheck != null && extraHandTypesToCheck.Contains(HandType.Flush3) && set.Count >= 3)
+            if(extraHandTypesToCheck != null && extraHandTypesToCheck.Contains(HandType.Flush3) && set.Count >= 3 && !cardsBySuit.Values.Any(s => s.Count >= (extraHandTypesToCheck.Contains(HandType.Flush4) ? 4 : 5)))
             {
                 return FinalizeEvaluationResult(new EvaluationResult
                 {

@@ -71,7 +71,7 @@ public class JokerShopManager {
     
     public BuyJokerResult MaybeBuyJoker(int shopIndex) {
         var currentShop = GetData().currentShop;
-        if (shopIndex >= currentShop.Count) return BuyJokerResult.FailInternal;
+        if (shopIndex >= currentShop.Count || currentShop[shopIndex] == JokerType.None) return BuyJokerResult.FailInternal;
 
         int thisHandEmptyIndex = GlobalDataStore.ds.hands.FindIndex(x => x.joker == null || x.joker.jokerType == JokerType.None);
         if (thisHandEmptyIndex == -1) return BuyJokerResult.FailHandsFull;

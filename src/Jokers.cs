@@ -93,7 +93,7 @@ public class Jokers
 
         var score = result.score;
 
-        var digitsChars = score.Mantissa.ToString();
+        var digitsChars = GetIntegerPart(score).ToString();
         if (digitsChars.Length == 0)
         {
             return false;

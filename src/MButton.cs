@@ -164,7 +164,6 @@ public class MButton : Button, IPointerEnterHandler, IPointerExitHandler {
         }
 
         this.animationSpring.Tick(Time.unscaledDeltaTime);
-        this.scaleSpring.Tick(Time.unscaledDeltaTime);
         int state = GetSpriteState(this.animationSpring.Get());
         MButtonSpriteState target = this.spriteStates[state];
         this.mainImage.sprite = target.mainSprite;

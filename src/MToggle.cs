@@ -8,7 +8,7 @@ public class MToggle : MonoBehaviour {
     public Sprite offSprite;
     
     private void Start() {
-        UpdateToggle(toggle.isOn);
+        this.toggleImage.sprite = toggle.isOn ? this.onSprite : this.offSprite;
         toggle.onValueChanged.AddListener(this.UpdateToggle);
     }
 

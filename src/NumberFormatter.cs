@@ -359,7 +359,7 @@ public static class NumberFormatter
 
     public static string FormatBigInteger(BigDecimal n)
     {
-        if (n == 0 || (n < 1 && n > 0))
+        if (n == 0 || (n < 1 && n > -1))
         {
             return "0";
         }

@@ -64,7 +64,7 @@ private sealed class LocaleTimeFormat
         
         var timespan = TimeSpan.FromSeconds(seconds);
         parts.Clear();
-        if(timespan.Hours > 0) parts.Add($"{timespan.Hours}{locale.hours}");
+        if(timespan.TotalHours >= 1) parts.Add($"{(int)timespan.TotalHours}{locale.hours}");
         if(timespan.Minutes > 0) parts.Add($"{timespan.Minutes}{locale.minutes}");
         if(timespan.Seconds > 0) parts.Add($"{timespan.Seconds}{locale.seconds}");
         return string.Join(locale.concatenator, parts);

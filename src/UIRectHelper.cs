@@ -100,7 +100,7 @@ public class UIRectHelper {
     }
     
     public static bool IsEqual(RectTransformData a, Transform b) {
-        return IsEqualWithin(a, b, 0);
+        return IsEqualWithin(a, b, float.Epsilon);
     }
 
     public static bool IsEqualWithin(RectTransformData a, Transform b, float range) {

@@ -105,7 +105,7 @@ public class VfxManager : MonoBehaviour
   public async void SpawnCoinBlastVfxWithPayout(Vector3 spawnPos, BigDecimal amount, bool includeFloatingText = true)
   {
     // Don't spawn too many coin particles
-    var particleCount = amount > 40 ? 40 : (int)BigDecimal.Floor(amount);
+    var particleCount = amount > 40 ? 40 : Mathf.Max(1, (int)BigDecimal.Floor(amount));
     var amountPerCoin = amount / particleCount;
     coinParticles.Emit(particleCount, spawnPos, amountPerCoin);
     if (includeFloatingText)

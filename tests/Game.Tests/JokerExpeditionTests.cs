@@ -35,6 +35,7 @@ public class JokerExpeditionTests : GameTest {
         Assert.Equal(new[] { offered[0], offered[2] }, ds.hands.Select(h => h.joker.jokerType));
         Assert.Equal((BigDecimal)0, Coins);
         Assert.DoesNotContain("Slot1/", shown);
+        Assert.Equal(BuyJokerResult.FailInternal, shop.MaybeBuyJoker(0)); // bought already: nothing to pay for
 
         Play("drag Hand1/jokerController Hand2/jokerController", "wait 1");
         Assert.Equal(new[] { offered[2], offered[0] }, ds.hands.Select(h => h.joker.jokerType));
@@ -55,6 +56,7 @@ public class JokerExpeditionTests : GameTest {
         foreach (var key in new[] { UpgradeKey.DiscoverExpeditionUnlock, UpgradeKey.DestroyExpeditionUnlock, UpgradeKey.MergeExpeditionUnlock })
             ds.globalUpgrades.AddUpgrade(key, 1);
         ds.globalUpgrades.AddUpgrade(UpgradeKey.ExpeditionSpeedup, 10);
+        ds.globalUpgrades.AddUpgrade(UpgradeKey.FasterExpeditionChestOpen, 1); // two phases a click: the four clicks pass the last one
         ds.runeUpgrades.AddUpgrade(UpgradeKey.UpgradeExpeditionUnlock, 1);
         AddHands(3);
         var types = new[] { ExpeditionType.Explore, ExpeditionType.Destroy, ExpeditionType.Merge, ExpeditionType.Upgrade };
@@ -85,6 +87,20 @@ public class JokerExpeditionTests : GameTest {
         for (int i = 1; i < 4; i++) Assert.All(picked[i], card => Assert.DoesNotContain(card, ds.hands[i].deck));
         Assert.All(ds.hands, h => Assert.Equal(ExpeditionState.Ready, ExpeditionManager.GetExpedition(h).GetState()));
         Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>Rolled cards reach the highest unlocked value (Ace) and no locked one; two low cards merged
+    /// into a wider range keep to values that exist.</summary>
+    [Fact]
+    public void RolledAndMergedCardsHoldOnlyValuesThatExist() {
+        var rolled = Enumerable.Range(0, 500).Select(_ => ExpeditionManager.RollCard().Value).ToList();
+        Assert.Contains(rolled, values => values.Count == 1 && values[0] == Value.Ace);
+        Assert.All(rolled.SelectMany(values => values), v => Assert.InRange(v, Value.Two, Value.Ace));
+
+        Card Low() => new() { Value = { Value.Two, Value.Three }, Suit = { Suit.Club } };
+        var merged = ExpeditionManager.MergeCards(new List<Card> { Low(), Low() }).Value;
+        Assert.Equal(4, merged.Count);
+        Assert.All(merged, v => Assert.InRange(v, Value.Two, Value.Ace));
     }
 
     /// <summary>The hand's view deck button lists each card of its deck in its suit's row (several suits: the

@@ -76,6 +76,7 @@ public class ProgressTests : GameTest {
         GlobalDataStore.ds.ascensionUpgrades.AddUpgrade(UpgradeKey.UnlockAchievements, 1);
         var flips = AchievementManager.GetCurrentAchievement(QuestObjectiveType.FlipHand).quest;
         var required = flips.objectives[0].definition.amountRequired;
+        Assert.Equal(AchievementManager.GetBaseReward(), flips.definition.reward.value); // the first tier pays the base
         GlobalDataStore.ds.achievementsByObjective[QuestObjectiveType.FlipHand] = new DataStoreAchievementProgress { totalProgress = required - 1 };
 
         Assert.Contains(flips.objectives[0].definition.ToProgressString(required - 1), Play("wait 1", "show AchievementUIController"));

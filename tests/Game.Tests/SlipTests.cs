@@ -25,6 +25,12 @@ public class SlipTests : GameTest {
     }
 
     [Fact]
+    public void RepeatingChorusReadsTheIntegerDigitsOfTheScore() {
+        Assert.True(Jokers.HasUniformIntegerDigits(new EvaluationResult { score = 5550 }));
+        Assert.False(Jokers.HasUniformIntegerDigits(new EvaluationResult { score = BigDecimal.Parse("55.5") }));
+    }
+
+    [Fact]
     public void RuneDamageGrowsWithEachRuneHandScoreBonusLevel() {
         var damage = new List<BigDecimal>();
         var hand = RuneScene(value => damage[^1] += value);

@@ -74,6 +74,13 @@ public class WorldTests : GameTest {
         Play("scroll -100", "wait 0.1");
         Assert.Equal(widest, camera.localPosition.z, 3);
         Assert.Equal(0, rig.position.x, 3);
+
+        // The free-fly camera takes over the view it is enabled with, turned and tilted, without a swing.
+        var view = Quaternion.AngleAxis(30, -Vector3.forward) * Quaternion.AngleAxis(20, Vector3.right);
+        camera.rotation = view;
+        camera.GetComponent<FreeFlyCamera>().enabled = true;
+        Play("wait 0.5");
+        Assert.True((view * Vector3.forward - camera.forward).magnitude + (view * Vector3.right - camera.right).magnitude < 0.01f, camera.rotation.eulerAngles.ToString());
     }
 
     [Fact]

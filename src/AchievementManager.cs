@@ -22,7 +22,7 @@ public static class AchievementManager
     /// <summary>
     /// Base payout (tier 1) before upgrades. Spec: 500K coins.
     /// </summary>
-    public static readonly BigDecimal BASE_REWARD = (BigDecimal)500000;
+    public static readonly BigDecimal BASE_REWARD = 500000;
     private const float REQUIREMENT_REDUCTION_PER_LEVEL = 0.225f;
     /// <summary>
     /// Each upgrade level adds BASE_REWARD * this fraction on top of the base.

@@ -48,7 +48,7 @@ public class CopyHighestCardJoker : BaseJoker<JokerCopyHighestCardData>
                     Suit = highestCard.Suit,
                     CardPowerType = highestCard.CardPowerType,
                     CardPower = highestCard.CardPower,
-                    Rarity = (CardRarity)Mathf.Min(7, (int)highestCard.Rarity + 1)
+                    Rarity = (CardRarity)Mathf.Min((int)CardRarity.Eternal, (int)highestCard.Rarity + 1)
                 };
             }
         }

@@ -290,7 +290,7 @@ public static class ExpeditionManager {
 
 	private static Suit NextSuit(Suit s) {
 		int n = (int)s + 1;
-		int max = 7;
+		int max = (int)Suit.Sword;
 		if (n > max) {
 			n = max; // cap at the highest suit
 		}
@@ -459,7 +459,7 @@ public static class ExpeditionManager {
 			Suit = card.Suit,
 			Rarity = card.Rarity,
 			CardPowerType = card.CardPowerType,
-			CardPower = (int)Mathf.Max(1, Mathf.CeilToInt((float)rawPower)),
+			CardPower = Mathf.Max(1, Mathf.CeilToInt((float)rawPower)),
 		};
 	}
 

@@ -120,7 +120,7 @@ public class HandEvaluator
         int len,
         bool aceLowWheel)
     {
-        for (int start = 0; start <= 21 - len + 1; start++)
+        for (int start = 0; start <= (int)Value.QuestionMark - len + 1; start++)
             yield return Enumerable.Range(start, len).ToArray();
 
         // Ace-low wheel
@@ -236,13 +236,13 @@ public class HandEvaluator
     
     private static HashSet<Card> FindBestMultiPairOrNull(Dictionary<Value, HashSet<Card>> cardsByValue, int pair1Size, int pair2Size)
     {
-        for (int i = 21; i >= 0; i--)
+        for (int i = (int)Value.QuestionMark; i >= 0; i--)
         {
             var triedValue = (Value)i;
             if (!cardsByValue.ContainsKey(triedValue)) continue;
             if (cardsByValue[triedValue].Count < pair1Size) continue;
             
-            for (int j = 21; j >= 0; j--)
+            for (int j = (int)Value.QuestionMark; j >= 0; j--)
             {
                 if (i == j) continue;
                 var allowedValue = (Value)j;
@@ -699,13 +699,13 @@ public class HandEvaluator
     
     private static HashSet<Card> FindBestFullerHouseOrNull(Dictionary<Value, HashSet<Card>> cardsByValue)
     {
-        for (int i = 21; i >= 0; i--)
+        for (int i = (int)Value.QuestionMark; i >= 0; i--)
         {
             var triedValue = (Value)i;
             if (!cardsByValue.ContainsKey(triedValue)) continue;
             if (cardsByValue[triedValue].Count < 4) continue;
             
-            for (int j = 21; j >= 0; j--)
+            for (int j = (int)Value.QuestionMark; j >= 0; j--)
             {
                 if (i == j) continue;
                 var allowedValue = (Value)j;
@@ -729,13 +729,13 @@ public class HandEvaluator
     
     private static HashSet<Card> FindBestTwoTripsOrNull(Dictionary<Value, HashSet<Card>> cardsByValue)
     {
-        for (int i = 21; i >= 0; i--)
+        for (int i = (int)Value.QuestionMark; i >= 0; i--)
         {
             var value1 = (Value)i;
             if (!cardsByValue.ContainsKey(value1)) continue;
             if (cardsByValue[value1].Count < 3) continue;
             
-            for (int j = 21; j >= 0; j--)
+            for (int j = (int)Value.QuestionMark; j >= 0; j--)
             {
                 if (i == j) continue;
                 var value2 = (Value)j;
@@ -759,13 +759,13 @@ public class HandEvaluator
     
     private static HashSet<Card> FindBestThreePairsOrNull(Dictionary<Value, HashSet<Card>> cardsByValue)
     {
-        for (int i = 21; i >= 0; i--)
+        for (int i = (int)Value.QuestionMark; i >= 0; i--)
         {
             var value1 = (Value)i;
             if (!cardsByValue.ContainsKey(value1)) continue;
             if (cardsByValue[value1].Count < 2) continue;
             
-            for (int j = 21; j >= 0; j--)
+            for (int j = (int)Value.QuestionMark; j >= 0; j--)
             {
                 
                 if (i == j) continue;
@@ -773,7 +773,7 @@ public class HandEvaluator
                 if (!cardsByValue.ContainsKey(value2)) continue;
                 if (cardsByValue[value2].Count < 2) continue;
 
-                for (int k = 21; k >= 0; k--)
+                for (int k = (int)Value.QuestionMark; k >= 0; k--)
                 {
                     if (k == i || k == j) continue;
                     var value3 = (Value)k;

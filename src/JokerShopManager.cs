@@ -6,9 +6,9 @@ using UnityEngine;
 public class JokerShopManager {
     public static readonly CurrencyType BUY_CURRENCY = CurrencyType.Coins;
     static readonly CurrencyType REFRESH_CURRENCY = CurrencyType.Coins;
-    static readonly BigDecimal BASE_REFRESH_COST = (BigDecimal)500000000;
+    static readonly BigDecimal BASE_REFRESH_COST = 500000000;
     static readonly float REFRESH_MULTIPLIER = 1.5f;
-    static readonly BigDecimal BASE_BUY_COST = (BigDecimal)1000000000;
+    static readonly BigDecimal BASE_BUY_COST = 1000000000;
     static readonly float BUY_MULTIPLIER = 2f;
     static readonly JokerShopManager instance = new JokerShopManager();
 

@@ -29,7 +29,7 @@ public static class NumberFormatter
             thresholds = new BigDecimal[localeNumberFormats.Count];
             for (var i = 0; i < localeNumberFormats.Count; i++)
             {
-                thresholds[i] = BigInteger.Pow(10, localeNumberFormats[i].tenPowerExponent);;
+                thresholds[i] = BigInteger.Pow(10, localeNumberFormats[i].tenPowerExponent);
                 suffixes[i] = localeNumberFormats[i].suffix;
             }
         }

@@ -37,14 +37,14 @@ public class QuestUIController : MonoBehaviour
 
     private void Awake()
     {
-        this.notificationHelper = new NotificationHelper<bool>((bool val) => val, new Action<bool>((val) =>
+        this.notificationHelper = new NotificationHelper<bool>((bool val) => val, (val) =>
         {
             this.questReadyToClaimParticleSystem.Play();
             AudioManager.PlaySound(notifAudioConfig, transform);
-        }), new Action<bool>((val) =>
+        }, (val) =>
         {
             this.questReadyToClaimParticleSystem.Stop();
-        }));
+        });
         bounceOnChangeHelper = new BounceOnChangeHelper<bool>(bounceSpringConfig, bounceScaleParent, new BounceConfig<bool>
         {
             increaseScaleFactor = 1.05f,

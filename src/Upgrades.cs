@@ -201,7 +201,7 @@ public class Upgrades {
 				upgradeKey = UpgradeKey.HighCardBonus,
 				type = UpgradeType.Global,
 				maxLevel = _ => 10,
-				cost = ExponentialCostFn((BigDecimal) 2500, 4),
+				cost = ExponentialCostFn(2500, 4),
 				tooltip = lvl => LocalizationHelper.GetLocalizedString("UPGRADE_HIGHCARDBONUS_TOOLTIP", (700 * lvl).ToString()),
 				dependencies = new List<UpgradeDependency> { new() {upgrade = UpgradeKey.AutoFlip} }
 			},
@@ -1080,7 +1080,7 @@ public class Upgrades {
 				maxLevel = _ => 5,
 				cost = LinearCostFn(3, 1),
 				costCurrency = CurrencyType.Runes,
-				tooltip = lvl => LocalizationHelper.GetLocalizedString("UPGRADE_RUNE_MAGICFIREBALL_TOOLTIP", JokerCharacterManager.GetRuneMagicFireballChancePercentForUpgradeLevel(lvl).ToString("#.##"), 10f.ToString("#")),
+				tooltip = lvl => LocalizationHelper.GetLocalizedString("UPGRADE_RUNE_MAGICFIREBALL_TOOLTIP", JokerCharacterManager.GetRuneMagicFireballChancePercentForUpgradeLevel(lvl).ToString("#.##"), JokerCharacterManager.RUNE_MAGIC_FIREBALL_DAMAGE_MULTIPLIER.ToString("#")),
 				dependencies = new List<UpgradeDependency> { new() {upgrade = UpgradeKey.RuneMagicDebuffPower, level = 3 }, new() {upgrade = UpgradeKey.RuneMagicDebuffDuration, level = 3 }, new() {upgrade = UpgradeKey.RuneMagicDebuffStacks, level = 3 }}
 
 			},
@@ -1101,7 +1101,7 @@ public class Upgrades {
 				maxLevel = _ => 5,
 				cost = LinearCostFn(3, 1),
 				costCurrency = CurrencyType.Runes,
-				tooltip = lvl => LocalizationHelper.GetLocalizedString("UPGRADE_RUNE_MELEEWHIRLWIND_TOOLTIP", "1", JokerCharacterManager.GetRuneMeleeWhirlwindDamageMultiplierForUpgradeLevel(lvl).ToString("#"), 5f.ToString("#.#")),
+				tooltip = lvl => LocalizationHelper.GetLocalizedString("UPGRADE_RUNE_MELEEWHIRLWIND_TOOLTIP", "1", JokerCharacterManager.GetRuneMeleeWhirlwindDamageMultiplierForUpgradeLevel(lvl).ToString("#"), JokerCharacterManager.RUNE_MELEE_WHIRLWIND_DURATION_SECONDS.ToString("#.#")),
 				dependencies = new List<UpgradeDependency> { new() {upgrade = UpgradeKey.RuneMeleeDebuffPower, level = 3 }, new() {upgrade = UpgradeKey.RuneMeleeDebuffDuration, level = 3 }, new() {upgrade = UpgradeKey.RuneMeleeDebuffStacks, level = 3 }}
 
 			},
@@ -1112,7 +1112,7 @@ public class Upgrades {
 				maxLevel = _ => 10,
 				cost = LinearCostFn(5),
 				costCurrency = CurrencyType.Runes,
-				tooltip = lvl => LocalizationHelper.GetLocalizedString("UPGRADE_RUNE_MELEEWHIRLWIND_RESONANCE_TOOLTIP", JokerCharacterManager.GetRuneMeleeWhirlwindEmpowermentStackCapForUpgradeLevel(lvl), 25, 100f, 10f),
+				tooltip = lvl => LocalizationHelper.GetLocalizedString("UPGRADE_RUNE_MELEEWHIRLWIND_RESONANCE_TOOLTIP", JokerCharacterManager.GetRuneMeleeWhirlwindEmpowermentStackCapForUpgradeLevel(lvl), JokerCharacterManager.RUNE_MELEE_WHIRLWIND_CRACK_STACK_THRESHOLD, JokerCharacterManager.RUNE_MELEE_WHIRLWIND_EMPOWER_DAMAGE_MULTIPLIER, JokerCharacterManager.RUNE_MELEE_WHIRLWIND_EMPOWERMENT_DURATION_SECONDS),
 				dependencies = new List<UpgradeDependency> { new() {upgrade = UpgradeKey.RuneMeleeWhirlwind, level = 3 }}
 			},
 			new() {
@@ -1122,7 +1122,7 @@ public class Upgrades {
 				maxLevel = _ => 10,
 				cost = LinearCostFn(5),
 				costCurrency = CurrencyType.Runes,
-				tooltip = lvl => LocalizationHelper.GetLocalizedString("UPGRADE_RUNE_RANGEDBURN_TOOLTIP", JokerCharacterManager.GetRuneRangedDamageOverTimePercentForUpgradeLevel(lvl).ToString("#"), 3.ToString("#.#"), 15.ToString("#.#")),
+				tooltip = lvl => LocalizationHelper.GetLocalizedString("UPGRADE_RUNE_RANGEDBURN_TOOLTIP", JokerCharacterManager.GetRuneRangedDamageOverTimePercentForUpgradeLevel(lvl).ToString("#"), JokerCharacterManager.RANGED_DOT_TICK_INTERVAL_SECONDS.ToString("#.#"), JokerCharacterManager.RANGED_DOT_DURATION_SECONDS.ToString("#.#")),
 				dependencies = new List<UpgradeDependency> { new() {upgrade = UpgradeKey.RuneRangedMultishot, level = 3 }}
 			},
 

@@ -73,15 +73,15 @@ public class VfxManager : MonoBehaviour
   {
     whirlwindParticles.Emit(1, spawnPos, dmg);
     AudioManager.PlaySound(slashSpawnAudio, spawnPos);
-    var tickDuration = .2f;
-    var tickCount = 5 / tickDuration;
+    var tickDuration = JokerCharacterManager.RUNE_MELEE_WHIRLWIND_TICK_INTERVAL_SECONDS;
+    var tickCount = JokerCharacterManager.RUNE_MELEE_WHIRLWIND_DURATION_SECONDS / tickDuration;
     var dmgPerTick = dmg / tickCount;
     Destroy(RunLambdaOnUpdate.AddLambda(this.gameObject, () =>
     {
       AudioManager.PlaySound(slashImpactAudio, spawnPos);
       jokerCharacterManager.TakeDamage(dmgPerTick, DamageType.Melee);
       jokerCharacterManager.OnWhirlwindDamageTick();
-    }, tickDuration, true), 5);
+    }, tickDuration, true), JokerCharacterManager.RUNE_MELEE_WHIRLWIND_DURATION_SECONDS);
   }
 
   public async void SpawnMagicVfxWithDamage(Vector3 spawnPos, BigDecimal dmg)

@@ -99,9 +99,9 @@ public class AscendGoalController : MonoBehaviour
         var numChipsLevel = AscensionManager.GetAscensionValue(totalCoins);
         var curRequiredMoney = AscensionManager.GetRequiredMoneyForNumChips(numChipsLevel);
         var nextRequiredMoney = AscensionManager.GetRequiredMoneyForNumChips(numChipsLevel + 1);
-        var moreMoneyNeeded = totalCoins - curRequiredMoney.value;
+        var moneyTowardNextChip = totalCoins - curRequiredMoney.value;
         var moneyDiff = nextRequiredMoney.value - curRequiredMoney.value;
-        var percentThroughChip = moreMoneyNeeded / moneyDiff;
+        var percentThroughChip = moneyTowardNextChip / moneyDiff;
         progressFill.fillAmount = (float) percentThroughChip;
         progressText.text = CurrencyManager.FormatCurrencyWithSprite(ONE_CHIP) + LocalizationHelper.GetColon() + " " + CurrencyManager.FormatCurrencyWithSprite(totalCoins, curRequiredMoney.currencyType) + " / " +
                             CurrencyManager.FormatCurrencyWithSprite(nextRequiredMoney);

@@ -70,14 +70,14 @@ public class CameraMover : MonoBehaviour
     {
         return cam.transform.localPosition.z;
     }
-    public void SetLockedToTransform(Transform transform)
+    public void SetLockedToTransform(Transform anchor)
     {
         if (isLocked) return;
         // A second lock returns early so the pose saved by the first one is kept.
         isLocked = true;
         camPosBefore = cam.transform.position;
         camRotBefore = cam.transform.rotation;
-        cam.transform.SetPositionAndRotation(transform.transform.position, transform.transform.rotation);
+        cam.transform.SetPositionAndRotation(anchor.position, anchor.rotation);
     }
     public void Unlock()
     {

@@ -74,12 +74,12 @@ public class CardHandController : DynamicScrollCell<DataStoreHand>, IPointerClic
 
     private void Awake()
     {
-        foreach (Transform transform in buttonsParent)
-            Destroy(transform.gameObject);
-        foreach (Upgrade down in Upgrades.GetUpgrades(UpgradeType.Hand))
+        foreach (Transform child in buttonsParent)
+            Destroy(child.gameObject);
+        foreach (Upgrade upgrade in Upgrades.GetUpgrades(UpgradeType.Hand))
         {
             UpgradeButton button = Instantiate(upgradeButtonPrefab, buttonsParent);
-            upgradeButtons[down.upgradeKey] = button;
+            upgradeButtons[upgrade.upgradeKey] = button;
         }
     }
 

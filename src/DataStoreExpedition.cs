@@ -37,9 +37,9 @@ public class DataStoreExpedition
 
     public float GetExpeditionRemainingSec()
     {
-        double remaining = (GlobalDataStore.ds.elapsedGameTime - expeditionStartGameTime);
+        double elapsed = (GlobalDataStore.ds.elapsedGameTime - expeditionStartGameTime);
         // This goes negative once the duration has passed.
-        return (float)(GetExpeditionDurationSec() - remaining);
+        return (float)(GetExpeditionDurationSec() - elapsed);
     }
 
     public float GetExpeditionElapsedPct()

@@ -154,16 +154,16 @@ public class DeckViewerCardContainer : MonoBehaviour
 
     private float GetZForRotation(float rotation)
     {
-        var num = rotation % 180f;
+        var angle = rotation % 180f;
         
         float z;
-        if (num <= 90.0)
+        if (angle <= 90.0)
         {
-            z = num / 90f;
+            z = angle / 90f;
         }
         else
         {
-            z = (180f - num) / 90f;
+            z = (180f - angle) / 90f;
         }
 
         return -2.0f - z * 200.0f;

@@ -204,8 +204,8 @@ public class DynamicScrollRect<T, TPrefab> : MonoBehaviour, IScrollHandler, IIni
     private void UpdateScrollForScrollHeight(float scrollHeight) {
         float scrollbarHeight = this.GetScrollbarHeight();
         this.scrollbar.sizeDelta = new Vector2(this.scrollbar.sizeDelta.x, scrollbarHeight);
-        float yPos = this.GetMaxScrollHeight();
-        var yVal = -(yPos == 0 ? 0 : scrollHeight / yPos) * (this.containerHeight - scrollbarHeight);
+        float maxScrollHeight = this.GetMaxScrollHeight();
+        var yVal = -(maxScrollHeight == 0 ? 0 : scrollHeight / maxScrollHeight) * (this.containerHeight - scrollbarHeight);
         this.scrollbar.anchoredPosition = new Vector2(this.scrollbar.anchoredPosition.x, yVal);
     }
 }

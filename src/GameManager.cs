@@ -96,9 +96,9 @@ public class GameManager {
 
   async Awaitable FlipAndChangeCard(DataStoreHandCard dataStoreHandCard, Card newCardValue) {
     dataStoreHandCard.isHighlighted = false;
-    var changeCellTask = FlipAndSetVisible(dataStoreHandCard, false);
+    var flipHiddenTask = FlipAndSetVisible(dataStoreHandCard, false);
     await Awaitable.WaitForSecondsAsync(0.3f + 0.15f);
-    await changeCellTask;
+    await flipHiddenTask;
     dataStoreHandCard.card = newCardValue;
     var flipVisibleTask = FlipAndSetVisible(dataStoreHandCard, true);
     await Awaitable.WaitForSecondsAsync(0.3f + 0.15f);

@@ -30,14 +30,14 @@ public class JokerData : ScriptableObject
         int current = 0;
         foreach (JokerType jokerType in Enum.GetValues(typeof(JokerType)))
         {
-            var key = backgroundMaterials[current++ % backgroundMaterials.Count];
-            var value = GetRandom(icons, random);
+            var bgMaterial = backgroundMaterials[current++ % backgroundMaterials.Count];
+            var icon = GetRandom(icons, random);
             var backgroundColor = GetRandom(backgroundColors, random);
             jokerDatas.Add(new JokerBackgroundMaterial()
             {
                 jokerType = jokerType,
-                bgMaterial = key,
-                icon = value,
+                bgMaterial = bgMaterial,
+                icon = icon,
                 backgroundColor = backgroundColor
             });
         }

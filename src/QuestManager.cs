@@ -74,8 +74,8 @@ public static class QuestManager
 
     public static float GetQuestSlotFillTimeSec(int upgradeLevel)
     {
-        float perLevelReduction = 1 - upgradeLevel * 0.09f;
-        return 180 * perLevelReduction;
+        float fillTimeMultiplier = 1 - upgradeLevel * 0.09f;
+        return 180 * fillTimeMultiplier;
     }
 
     public static float GetQuestSlotFillTimeSec()

@@ -178,12 +178,12 @@ public class SettingsController : MonoBehaviour
         // The default is the framerate closest to the highest supported refresh rate. Example: 165
         // Hz is 21 away from 144 and 75 from 240, so the default is index 4. On a tie, the lower
         // index wins.
-        int factory = TARGET_FRAMERATES.Select((val, idx) => (val: val, idx: idx)).OrderBy(x => Math.Abs(x.val - highestFps)).First().idx;
+        int defaultFpsIndex = TARGET_FRAMERATES.Select((val, idx) => (val: val, idx: idx)).OrderBy(x => Math.Abs(x.val - highestFps)).First().idx;
         
         settings.Add(new Setting<float, float>
         {
             key = "fps_cap_2",
-            defaultValue = factory,
+            defaultValue = defaultFpsIndex,
             onChangedOrLoaded = value =>
             {
                 // The slider value is floored to an index into TARGET_FRAMERATES.
@@ -208,11 +208,11 @@ public class SettingsController : MonoBehaviour
             onChangedOrLoaded = value =>
             {
                 // The slider uses whole numbers, so the cast only drops a zero fraction.
-                int setting = (int)value;
+                int qualityLevel = (int)value;
                 
-                QualitySettings.SetQualityLevel(setting);
+                QualitySettings.SetQualityLevel(qualityLevel);
 
-                string localizedName = LocalizationHelper.GetLocalizedString(QUALITY_SETTING_KEYS[setting]);
+                string localizedName = LocalizationHelper.GetLocalizedString(QUALITY_SETTING_KEYS[qualityLevel]);
                 qualitySlider.label.text = LocalizationHelper.GetLocalizedString("SETTINGS_QUALITY_LABEL", new { value = localizedName });
                 qualitySlider.slider.value = value;
             },

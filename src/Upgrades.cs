@@ -58,9 +58,9 @@ public class Upgrades {
 				maxLevel = _ => 9,
 				cost = ExponentialCostFn(1000, 2),
 				tooltip = lvl => LocalizationHelper.GetLocalizedString("UPGRADE_NUMHANDS_TOOLTIP"),
-				onPurchased = _ => {
+				onPurchased = amount => {
 					List<Card> deck = GlobalDataStore.ds.ascensionUpgrades.HasUpgrade(UpgradeKey.UnlockGlobalExpeditions) ? GlobalDataStore.ds.hands[0].deck.ToList() : Card.GetInitialDeck();
-					for (var i = 0; i < _; i++) {
+					for (var i = 0; i < amount; i++) {
 						GlobalDataStore.ds.hands.Add(new DataStoreHand
 						{
 							upgrades = new Dictionary<UpgradeKey, int>{{UpgradeKey.NumCardsInHand, 1 }},

@@ -15,7 +15,7 @@ public class DynamicScrollRect<T, TPrefab> : MonoBehaviour, IScrollHandler, IIni
     public RectTransform scrollbar;
     
 	private TPrefab prefabForHeightCalculations;
-	private readonly Dictionary<T, float> HIEGHT_CACHE = new();
+	private readonly Dictionary<T, float> HEIGHT_CACHE = new();
 	private float containerHeight = 160f;
 	private float contentHeight;
     private float scrollHeight;

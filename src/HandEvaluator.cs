@@ -280,10 +280,10 @@ public class HandEvaluator
     private static EvaluationResult FinalizeEvaluationResult(EvaluationResult evaluationResult, DataStoreHand dataStoreHand)
     {
         float multiplier = GetMultiplier(evaluationResult);
-        BigDecimal scoreLol = GetFlatHandScore(evaluationResult.handType) +
-                              (GetBaseHandScore(evaluationResult.handType) * GetValueScore(evaluationResult) * GetSuitScore(evaluationResult) * multiplier);
+        BigDecimal score = GetFlatHandScore(evaluationResult.handType) +
+                           (GetBaseHandScore(evaluationResult.handType) * GetValueScore(evaluationResult) * GetSuitScore(evaluationResult) * multiplier);
         evaluationResult.multiplier = multiplier;
-        evaluationResult.score = scoreLol;
+        evaluationResult.score = score;
         evaluationResult.earnedGameTime = GlobalDataStore.ds.elapsedGameTime;
         if(dataStoreHand != null && dataStoreHand.joker != null)
         {

@@ -24,25 +24,25 @@ public class StreakBonusJoker : BaseJoker<JokerStreakData>
 
     public override EvaluationResult EvaluateHand(List<Card> hand, DataStoreHand dataStoreHand, IDataStoreJokerStoredData storedData, out bool didTrigger)
     {
-        var casted = storedData as JokerStreakData;
+        var jokerData = storedData as JokerStreakData;
         var result = HandEvaluator.EvaluateHand(hand, dataStoreHand);
-        didTrigger = result.handType == casted.lastHandType;
+        didTrigger = result.handType == jokerData.lastHandType;
         if (didTrigger)
         {
-            casted.streakSize++;
-            if (casted.streakSize > maxStreakSize)
+            jokerData.streakSize++;
+            if (jokerData.streakSize > maxStreakSize)
             {
-                casted.streakSize = maxStreakSize;
+                jokerData.streakSize = maxStreakSize;
             }
 
-            var streakMultiplier = GetCurrentStreakMultiplier(casted);
+            var streakMultiplier = GetCurrentStreakMultiplier(jokerData);
             result.multiplier *= streakMultiplier;
             result.score *= streakMultiplier;
         }
         else
         {
-            casted.streakSize = 0;
-            casted.lastHandType = result.handType;
+            jokerData.streakSize = 0;
+            jokerData.lastHandType = result.handType;
         }
             
         return result;
